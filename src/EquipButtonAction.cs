@@ -1,0 +1,15 @@
+using UnityEngine;
+using SimpleJSON;
+/// <summary>
+/// Empty component with no behaviour.
+/// </summary>
+public class EquipButtonAction : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	}
+}

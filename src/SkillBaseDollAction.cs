@@ -1,0 +1,69 @@
+using UnityEngine;
+using Modules.ScreenLog;
+
+/// <summary>
+/// Tile for choosing the base unit of a skill upgrade; every owned unit is shown in full colour.
+/// </summary>
+public class SkillBaseDollAction : UnitDollAction
+{
+
+	static public GameObject Create(GameObject parent, int id, int x, int y)
+	{
+		GameObject obj = GameView.CreateParts("Unit/UnitDoll", parent);
+		obj.AddComponent<SkillBaseDollAction>();
+		obj.GetComponent<SkillBaseDollAction>().Load(id);
+		CustomGameObject.SetPosition(obj, x, y, 0f);
+
+		return obj;
+	}
+
+	public override int margin { get { return base.margin + 140; } }
+
+	protected UserUnitModel unit {
+		get {
+			return UserUnitModel.Find (delegate(UserUnitModel x) {
+				return x.id == id;
+			});
+		}
+	}
+
+	/// <summary>
+	/// Always true, so no unit is grayed in this list.
+	/// </summary>
+	public override bool activeUnit {
+		get { return true; }
+	}
+
+	/// <summary>
+	/// Reads unit without a null check, so the id must match an owned unit.
+	/// </summary>
+	public override void UpdateNewUI ()
+	{
+		CustomGameObject.FindChild(gameObject, "Plus").GetComponent<UILabel>().text = unit.totalAdd > 0 ? "[i][b][00FF00]＋" + unit.totalAdd + "[-][/b][/i]" : "";
+		CustomGameObject.FindChild(gameObject, "LevelLabel").GetComponent<UILabel>().text = "[b]Lv." + unit.lv + "[/b]";
+		CustomGameObject.FindChild(gameObject, "UnitCenterText").GetComponent<UILabel>().text = "";
+		CustomGameObject.FindChild(gameObject, "Rank").GetComponent<UISprite>().spriteName = unit.rankSpriteName();
+		CustomGameObject.FindChild(gameObject, "PowerupCount").SetActive(unit.powerUpCount > 0);
+		CustomGameObject.FindChild(gameObject, "PowerupCount/Label").GetComponent<UILabel>().text = unit.powerUpCount.ToString();
+		GameView.UpdateAllSprite(gameObject, unit.elementDollSpriteName());
+		CustomGameObject.FindChild(gameObject, "Favorite").SetActive(unit.favorite > 0);
+		CustomGameObject.FindChild(gameObject, "ImageBlank").SetActive(true);
+		UISprite sprite = CustomGameObject.FindChild(gameObject, "ImageBlank").GetComponent<UISprite>();
+		sprite.atlas = unit.baseMasterJob.GetAtlasForFull(unit.element).GetComponent<UIAtlas>();
+		if(sprite.atlas != null)
+		{
+			sprite.spriteName = "full_" + unit.baseMasterJob.GetImageJob(unit.element);
+			sprite.MakePixelPerfect();
+			CustomGameObject.SetScale(CustomGameObject.FindChild(gameObject, "ImageBlank"), 0.8f);
+		}	
+		//SetActiveの位置をSetAtlasの後に持ってきました。
+		CustomGameObject.FindChild(gameObject, "Rank").SetActive(true);
+		// Runs last so the colour is applied to the portrait that was just set.
+		UpdateKeepUI();
+	}
+
+	public override void UpdateKeepUI ()
+	{
+		ActiveUnit();
+	}
+}
