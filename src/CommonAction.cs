@@ -8,6 +8,10 @@ using System.Collections.Generic;
  ***************************************************************************/
 public class CommonAction : MonoBehaviour{
 
+	protected GameObject FindChild( GameObject self, string name ){
+		return CustomGameObject.FindChild( self, name );
+	}
+
 	/// <summary>
 	/// 画面上のUI部分を格納するビュー
 	/// </summary>

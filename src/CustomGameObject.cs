@@ -19,7 +19,7 @@ public static class CustomGameObject
     {
         return self.transform.parent.gameObject;
     }
-    public static void SetPosition(this GameObject self, float x, float y, float z)
+    public static void SetPosition(this GameObject self, float x, float y, float z = 0)
     {
         self.transform.localPosition = new Vector3(x, y, z);
     }

@@ -4,14 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 
 using UnityEngine;
-using UnityEngine.UI;
-using GameCore;
-using GameView;
-using GameModel;
 using GameEnum;
-using GameOld;
-using JsonOrigin;
-using GameBattle;
 
 /// <summary>
 /// Debug screen that steps through every animation master record and plays the selected one on

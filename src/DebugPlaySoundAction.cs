@@ -1,14 +1,7 @@
 using System;
 
 using UnityEngine;
-using UnityEngine.UI;
-using GameCore;
-using GameView;
-using GameModel;
 using GameEnum;
-using GameOld;
-using JsonOrigin;
-using GameBattle;
 
 /// <summary>
 /// Debug screen that plays background music or a sound effect by the number typed in.

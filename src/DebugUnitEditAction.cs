@@ -2,13 +2,7 @@ using System;
 using System.Collections.Generic;
 
 using UnityEngine;
-using UnityEngine.UI;
-using GameCore;
-using GameView;
-using GameModel;
 using GameEnum;
-using GameOld;
-using JsonOrigin;
 
 /// <summary>
 /// Debug screen for tuning the shadow size and position under each job image and saving the values.

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using GameBattle;
+using Unit = GameBattle.Unit;
 /// <summary>
 /// 演出処理
 /// </summary>

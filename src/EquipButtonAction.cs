@@ -1,5 +1,4 @@
 using UnityEngine;
-using SimpleJSON;
 /// <summary>
 /// Empty component with no behaviour.
 /// </summary>

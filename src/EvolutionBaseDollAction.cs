@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using ModelExtension;
 
 /// <summary>
 /// Card for choosing a unit to evolve.

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using ExitGames.Client.Photon;
 
 /// <summary>
 /// Gacha flows: load gacha data, confirm, draw, then show the draw screen or the result screen.

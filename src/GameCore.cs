@@ -285,7 +285,7 @@ public class GameCore : MonoBehaviour {
     DestroyImmediate(Fade);
   }
 
-  public GameObject CreateAtlas(string name, bool isNonDelete) {
+  public GameObject CreateAtlas(string name, bool isNonDelete = false) {
     AssetBundle assetBundle = null;
     // If an atlas with this name already exists, it is reused instead of loading the bundle again.
     if (CustomGameObject.FindChild(Objects, name) != null) {

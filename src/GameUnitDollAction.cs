@@ -1,5 +1,4 @@
 using UnityEngine;
-using ModelExtension;
 
 /// <summary>
 /// Card for a battle unit object supplied by the caller, not looked up by id.

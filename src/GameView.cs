@@ -5,6 +5,11 @@ using System.Collections.Generic;
 // ==================================================================
 // ==================================================================
 public class GameView {
+	// ボタンの効果音
+	public static class ButtonType {
+		public const int NO = 0;	// 鳴らさない
+	}
+
 	// 指定したパスのオブジェクトを生成して返す（EFFパスで生成）
 	public static GameObject CreateParticle(string path, GameObject parent, int queue){
 		GameObject obj = GameObject.Instantiate(Resources.Load<GameObject>("Eff/" + path)) as GameObject;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ModelExtension;
 
 /// <summary>
 /// Card for a helper, chosen by index instead of by unit id.

@@ -7,6 +7,7 @@ public class HomeBannerAction : CommonObjectAction
 {
 
 	private InfoHomeBannerModel infoHomeBanner;
+	private int line;
 
 	/// <summary>
 	/// 生成処理

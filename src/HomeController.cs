@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using ExitGames.Client.Photon;
 
 public class HomeController : CommonController {
 

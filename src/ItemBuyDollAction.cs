@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using ModelExtension;
 
 /// <summary>
 /// Card for the equipment shop; a unit is active when it can equip the item's type.

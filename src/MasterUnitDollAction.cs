@@ -1,5 +1,4 @@
 using UnityEngine;
-using ModelExtension;
 
 /// <summary>
 /// Card for a unit from master data, with no per-player stats.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Modules.ScreenLog;
 
 /// <summary>
 /// Tile for the party screen; it draws an empty slot when its id matches no owned unit.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Modules.ScreenLog;
 
 /// <summary>
 /// Tile for party editing; units where isPartyEdit is false are drawn gray.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Modules.ScreenLog;
 
 /// <summary>
 /// Tile for the sale list, with a numbered badge for picked units.

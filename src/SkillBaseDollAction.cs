@@ -1,5 +1,4 @@
 using UnityEngine;
-using Modules.ScreenLog;
 
 /// <summary>
 /// Tile for choosing the base unit of a skill upgrade; every owned unit is shown in full colour.

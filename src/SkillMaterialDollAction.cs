@@ -1,5 +1,4 @@
 using UnityEngine;
-using Modules.ScreenLog;
 
 /// <summary>
 /// Tile for choosing skill material; units where isSkillExtend is false are grayed.

@@ -7,6 +7,12 @@ using System.Collections.Generic;
 /// </summary>
 public class TutorialGuideAction : CommonAction {
 
+	// ガイドを出す段階（UserModel.tutorialPoint の値）
+	public static class Phase {
+		public const int ModalPhase1MoveDungeon = 6;
+		public const int RimuruPhase3MoveQuest = 8;
+	}
+
 	List<string> texts = new List<string>();
 	int index;
 	

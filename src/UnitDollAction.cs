@@ -1,5 +1,4 @@
 using UnityEngine;
-using Modules.ScreenLog;
 
 /// <summary>
 /// Base tile; subclasses fill in UpdateNewUI and UpdateKeepUI, and activeUnit decides gray or

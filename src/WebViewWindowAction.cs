@@ -10,7 +10,7 @@ public class WebViewWindowAction : CommonWindowAction {
 	private string tmp_url = string.Empty;
 
 	#region defines common to all
-	public static GameObject Create(GameObject parent, string title, string detail, string url, int depth) {
+	public static GameObject Create(GameObject parent, string title, string detail, string url, int depth = 30000) {
 		GameObject panel = GameView.CreatePanel("Network/Info", parent, depth);
 		panel.AddComponent<WebViewWindowAction>();
 		panel.GetComponent<WebViewWindowAction>().MainPanel.GetComponent<UIPanel>().depth = depth + 1;
