@@ -28,4 +28,64 @@ public class AccountTests
             Assert.Equal(30, GameLogin.addMoney);
         }
     }
+
+    [Fact]
+    public void ATransportErrorIsLoggedToTheServerAndStopsTheChain()
+    {
+        using (var game = new GameHarness())
+        {
+            game.Run(GameHarness.C<UserController>().Create());
+
+            Assert.Equal(new[] { "user/create", "debug/log" }, game.Scenes);
+            Assert.StartsWith("404", game.Posted("debug/log").Fields["text"]);
+            Assert.Equal(string.Empty, GameValue.gameKey);
+            Assert.Contains("WarningBackTitleAction.Create", game.Log);
+        }
+    }
+
+    [Fact]
+    public void AFalseStatusWarnsAndKeepsNoKey()
+    {
+        using (var game = new GameHarness())
+        {
+            game.Reply("user/create", "{\"status\":false}");
+
+            game.Run(GameHarness.C<UserController>().Create());
+
+            Assert.Equal(new[] { "user/create" }, game.Scenes);
+            Assert.Equal(string.Empty, GameValue.gameKey);
+            Assert.Contains("WarningBackTitleAction.Create", game.Log);
+        }
+    }
+
+    [Fact]
+    public void LoginDuringMaintenanceShowsTheMaintenanceWindow()
+    {
+        using (var game = new GameHarness())
+        {
+            game.Reply("user/check_total_login", "{\"status\":true,\"version_status\":1,\"maintenance\":true,\"maintenance_title\":\"Closed\"}");
+
+            game.Run(GameHarness.C<UserController>().Login());
+
+            Assert.True(GameLogin.isMaintenace);
+            Assert.Equal("Closed", GameLogin.maintenanceTitle);
+            Assert.Contains("MaintenanceWindowAction.Create", game.Log);
+            Assert.DoesNotContain("HomeController", game.Log);
+        }
+    }
+
+    [Fact]
+    public void AnOldVersionShowsTheUpdateWindowBeforeMaintenance()
+    {
+        using (var game = new GameHarness())
+        {
+            game.Reply("user/check_total_login", "{\"status\":true,\"version_status\":0,\"maintenance\":true,\"update_url\":\"http://127.0.0.1/update\"}");
+
+            game.Run(GameHarness.C<UserController>().Login());
+
+            Assert.Equal("http://127.0.0.1/update", GameLogin.updateUrl);
+            Assert.Contains("AppVersionWindowAction.Create", game.Log);
+            Assert.DoesNotContain("MaintenanceWindowAction", game.Log);
+        }
+    }
 }
