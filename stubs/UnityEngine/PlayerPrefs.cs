@@ -81,7 +81,7 @@ namespace UnityEngine
             foreach (var pair in Values)
             {
                 string kind = pair.Value is int ? "i" : pair.Value is float ? "f" : "s";
-                string value = pair.Value is string s ? Encode(s) : Convert.ToString(pair.Value, CultureInfo.InvariantCulture);
+                string value = pair.Value is string s ? Encode(s) : pair.Value is float f ? f.ToString("R", CultureInfo.InvariantCulture) : Convert.ToString(pair.Value, CultureInfo.InvariantCulture);
                 sb.Append(kind).Append('\t').Append(Encode(pair.Key)).Append('\t').Append(value).Append('\n');
             }
             File.WriteAllText(FilePath, sb.ToString());
