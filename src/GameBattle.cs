@@ -1658,7 +1658,7 @@ public class GameBattle
                             }
                             else if (gameCommand.value1 > 0)
                             {
-                                ActionForDamage(target2, 0, string.Empty, false, false, false, animationId);
+                                ActionForDamage(target2, 0, string.Empty, false, false, false, gameCommand.element, animationId);
                             }
                             if (isHit && gameCommand.value2 > 0)
                             {
@@ -1984,6 +1984,7 @@ public class GameBattle
         possibleItemList = new List<int>();
         textData = new Dictionary<int, string>();
         units = new List<Unit>();
+        battleCompleteUnit = new List<int>();
 
         //設定
         foreach (KeyValuePair<string,object> dataJsonDataFlgItem in dataJsonDataFlg)

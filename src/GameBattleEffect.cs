@@ -132,8 +132,8 @@ public class GameBattleEffect {
 
     // 庇う(被ダメージを一定時間一定%肩代わりする)
     if (mode == 8) {
-      // The user's id is stored with the effect so the protector can be looked up later.
-      target.AddEffect(masterEffectStatus, use.id);
+      // The user's party slot is stored with the effect so the protector can be looked up later.
+      target.AddEffect(masterEffectStatus, use.partyMember);
       Debug.Log(use.id);
       GameBattle.AddUpdateText(use.displayName + "は" + target.displayName + "をかばう態勢に入った！");
       return;
