@@ -99,8 +99,7 @@ public class GachaController : CommonController {
 		api.AddParam("user_item_id", 0);
 		api.AddParam("count", count);
 		if (isReset) {
-			// The reset flag key is spelled dicide_flag here, while Decide sends decide_flag.
-			api.AddParam("dicide_flag", 0);
+			api.AddParam("decide_flag", 0);
 		}
 		StartCoroutine(api.Execute());
 

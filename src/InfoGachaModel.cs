@@ -237,9 +237,7 @@ public class InfoGachaModel : CommonModel
 			if( type == 1 ) return UserModel.myUser.gameMoney >= consume;
 			if( type == 2 ) return UserModel.myUser.gameCoin >= consume;
 			if( type == 3 ) return UserModel.myUser.gamePayCoin >= consume;
-			// Ticket types check for at least one item, not consume items, unlike
-			// checkMultiConsume which requires consume * 10.
-			if( type == 4 || type == 5 ) return UserItemModel.GetItemsCount( itemId ) >= 1;
+			if( type == 4 || type == 5 ) return UserItemModel.GetItemsCount( itemId ) >= consume;
 			// Unknown types always count as unaffordable.
 			return	false;
 		}
