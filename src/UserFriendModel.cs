@@ -75,7 +75,7 @@ public class UserFriendModel : CommonModel
 	{
 		get
 		{
-			return jsonObject.GetInt("friend_user_id");
+			return jsonObject.GetInt("user_id");
 		}
 	}
 

@@ -194,6 +194,22 @@ public class FriendTests
 	}
 
 	[Fact]
+	public void AHelperWhoIsAlreadyAFriendIsNotAskedAgainAfterTheDungeonResult()
+	{
+		using (var game = Game("{\"user_status\":{\"tutorial\":0},\"user_friend\":[{\"user_id\":5,\"name\":\"Ally\"}]}"))
+		{
+			NoDungeonToGoBackTo();
+			GameBattle.units = new System.Collections.Generic.List<GameBattle.Unit> { new GameBattle.Unit("{\"1\":{\"19\":2,\"41\":5},\"2\":{},\"3\":[],\"4\":[]}") };
+
+			new GameObject("Result").AddComponent<DungeonResultAction>().Action();
+			EngineLoop.RunUntil(() => !EngineLoop.Busy);
+
+			Assert.Empty(game.Scenes);
+			StoppedAt(game, "Home/Main", "HomeMainAction.Create");
+		}
+	}
+
+	[Fact]
 	public void TheFriendRequestAfterABattleIsSentAsAMailAndTheRouteGoesOn()
 	{
 		using (var game = Game("{}"))
