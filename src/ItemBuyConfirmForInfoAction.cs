@@ -58,8 +58,8 @@ public class ItemBuyConfirmForInfoAction : CommonWindowAction {
 		             unit.GetEquipDef(masterItem.category == 4 ? masterItem : null,masterItem.category == 5 ? masterItem : null,masterItem.category == 6 ? masterItem : null,masterItem.category == 7 ? masterItem : null,masterItem.category == 8 ? masterItem : null));
 		UpdateStatus(CustomGameObject.FindChild(Window,"Status/MatSt"),unit.fixedMat,unit.GetEquipMat(null,null,null,null,null),
 		             unit.GetEquipMat(masterItem.category == 4 ? masterItem : null,masterItem.category == 5 ? masterItem : null,masterItem.category == 6 ? masterItem : null,masterItem.category == 7 ? masterItem : null,masterItem.category == 8 ? masterItem : null));
-		UpdateStatus(CustomGameObject.FindChild(Window,"Status/MdfSt"),unit.fixedDef,unit.GetEquipDef(null,null,null,null,null),
-		             unit.GetEquipDef(masterItem.category == 4 ? masterItem : null,masterItem.category == 5 ? masterItem : null,masterItem.category == 6 ? masterItem : null,masterItem.category == 7 ? masterItem : null,masterItem.category == 8 ? masterItem : null));
+		UpdateStatus(CustomGameObject.FindChild(Window,"Status/MdfSt"),unit.fixedMdf,unit.GetEquipMdf(null,null,null,null,null),
+		             unit.GetEquipMdf(masterItem.category == 4 ? masterItem : null,masterItem.category == 5 ? masterItem : null,masterItem.category == 6 ? masterItem : null,masterItem.category == 7 ? masterItem : null,masterItem.category == 8 ? masterItem : null));
 		UpdateStatus(CustomGameObject.FindChild(Window,"Status/SpdSt"),unit.fixedSpd,unit.GetEquipSpd(null,null,null,null,null),
 		             unit.GetEquipSpd(masterItem.category == 4 ? masterItem : null,masterItem.category == 5 ? masterItem : null,masterItem.category == 6 ? masterItem : null,masterItem.category == 7 ? masterItem : null,masterItem.category == 8 ? masterItem : null));
 	}
