@@ -11,12 +11,6 @@ public class CodeTests
 		return game;
 	}
 
-	static void StoppedAt(GameHarness game, string prefab, string caller)
-	{
-		Assert.Contains("Resources.Load: 'UI/" + prefab + "'", game.Log);
-		Assert.Contains("at " + caller + " (", game.Log);
-	}
-
 	[Fact]
 	public void InfoOpensTheCodeWindow()
 	{
@@ -25,7 +19,7 @@ public class CodeTests
 			game.Run(GameHarness.C<CodeController>().Info());
 
 			Assert.Empty(game.Scenes);
-			StoppedAt(game, "Window/CodeWindow", "CodeInfoAction.Create");
+			game.StoppedAt("Window/CodeWindow", "CodeInfoAction.Create");
 		}
 	}
 
@@ -42,7 +36,7 @@ public class CodeTests
 			Assert.Equal("key-1", game.Posted("campaign/recieve_code").Fields["game_key"]);
 			Assert.Equal("AB+12 &", WWW.UnEscapeURL(game.Posted("campaign/recieve_code").Fields["code"]));
 			Assert.Equal(55, UserModel.myUser.gameFreeCoin);
-			StoppedAt(game, "Window/Warning", "WarningAction.Create");
+			game.StoppedAt("Window/Warning", "WarningAction.Create");
 		}
 	}
 
@@ -60,7 +54,7 @@ public class CodeTests
 			game.Run(GameHarness.C<CodeController>().Execute("USED"));
 
 			Assert.Equal(5, UserModel.myUser.gameFreeCoin);
-			StoppedAt(game, "Window/Warning", "WarningAction.Create");
+			game.StoppedAt("Window/Warning", "WarningAction.Create");
 		}
 	}
 
@@ -73,7 +67,7 @@ public class CodeTests
 
 			Assert.Equal(new[] { "campaign/recieve_code" }, game.Scenes);
 			Assert.Equal(5, UserModel.myUser.gameFreeCoin);
-			StoppedAt(game, "Window/Warning", "WarningBackTitleAction.Create");
+			game.StoppedAt("Window/Warning", "WarningBackTitleAction.Create");
 		}
 	}
 
@@ -87,7 +81,7 @@ public class CodeTests
 			game.Run(GameHarness.C<CodeController>().Execute("CODE"));
 
 			Assert.Equal(5, UserModel.myUser.gameFreeCoin);
-			StoppedAt(game, "Window/Warning", "MaintenanceWindowAction.Create");
+			game.StoppedAt("Window/Warning", "MaintenanceWindowAction.Create");
 		}
 	}
 }

@@ -11,12 +11,6 @@ public class ConvertTests
 		return game;
 	}
 
-	static void StoppedAt(GameHarness game, string prefab, string caller)
-	{
-		Assert.Contains("Resources.Load: 'UI/" + prefab + "'", game.Log);
-		Assert.Contains("at " + caller + " (", game.Log);
-	}
-
 	// What the server reads from a field that the client encrypted and escaped.
 	static string Decrypted(string field)
 	{
@@ -35,7 +29,7 @@ public class ConvertTests
 			Assert.Equal("key-1", game.Posted("convert/open").Fields["game_key"]);
 			// CustomString pads with zeros, and decryption keeps the padding.
 			Assert.Equal("pw-1", GameConvert.convertPassword.TrimEnd('\0'));
-			StoppedAt(game, "Window/ConvertWindow", "ConvertInfoAction.Create");
+			game.StoppedAt("Window/ConvertWindow", "ConvertInfoAction.Create");
 		}
 	}
 
@@ -66,7 +60,7 @@ public class ConvertTests
 			game.Run(GameHarness.C<ConvertController>().UpdatePassword());
 
 			Assert.Equal("pw-1", GameConvert.convertPassword.TrimEnd('\0'));
-			StoppedAt(game, "Window/Warning", "WarningBackTitleAction.Create");
+			game.StoppedAt("Window/Warning", "WarningBackTitleAction.Create");
 		}
 	}
 
@@ -80,7 +74,7 @@ public class ConvertTests
 			game.Run(GameHarness.C<ConvertController>().Info());
 
 			Assert.Equal(string.Empty, GameConvert.convertPassword);
-			StoppedAt(game, "Window/Warning", "MaintenanceWindowAction.Create");
+			game.StoppedAt("Window/Warning", "MaintenanceWindowAction.Create");
 			Assert.DoesNotContain("ConvertInfoAction", game.Log);
 		}
 	}
@@ -100,7 +94,7 @@ public class ConvertTests
 			Assert.Equal("pass word", Decrypted(fields["password"]));
 			Assert.Equal("key-1", fields["game_key"]);
 			// The key is taken over after the completion message, which needs its window first.
-			StoppedAt(game, "Window/Warning", "WarningAction.Create");
+			game.StoppedAt("Window/Warning", "WarningAction.Create");
 			Assert.DoesNotContain("WarningBackTitleAction", game.Log);
 		}
 	}
@@ -113,7 +107,7 @@ public class ConvertTests
 			game.Run(GameHarness.C<ConvertController>().Execute("ID-123", "pw"));
 
 			Assert.Equal("key-1", UserModel.myUser.gameKey);
-			StoppedAt(game, "Window/Warning", "WarningBackTitleAction.Create");
+			game.StoppedAt("Window/Warning", "WarningBackTitleAction.Create");
 		}
 	}
 
@@ -125,7 +119,7 @@ public class ConvertTests
 			game.Run(GameHarness.C<ConvertController>().ConvertConfirm());
 
 			Assert.Empty(game.Scenes);
-			StoppedAt(game, "Window/ConvertWindow", "ConvertAction.Create");
+			game.StoppedAt("Window/ConvertWindow", "ConvertAction.Create");
 		}
 	}
 }

@@ -14,12 +14,6 @@ public class DebugTests
 	// Runs the frames for what a button started.
 	static IEnumerator Idle() { yield break; }
 
-	static void StoppedAt(GameHarness game, string prefab, string caller)
-	{
-		Assert.Contains("Resources.Load: 'UI/" + prefab + "'", game.Log);
-		Assert.Contains("at " + caller + " (", game.Log);
-	}
-
 	[Fact]
 	public void UnitEditSavesTheShadowAndReloadsTheJobImages()
 	{
@@ -73,7 +67,7 @@ public class DebugTests
 			game.Run(GameHarness.C<DebugController>().LoadMasterAnimation());
 
 			Assert.Equal(new[] { "admin/get_master_animation_list", "debug/log" }, game.Scenes);
-			StoppedAt(game, "Window/Warning", "WarningBackTitleAction.Create");
+			game.StoppedAt("Window/Warning", "WarningBackTitleAction.Create");
 		}
 	}
 
@@ -108,7 +102,7 @@ public class DebugTests
 			game.Run(routine);
 
 			Assert.Empty(game.Scenes);
-			StoppedAt(game, prefab, caller);
+			game.StoppedAt(prefab, caller);
 			Assert.Contains("DebugController+<" + screen + ">", game.Log);
 		}
 	}

@@ -22,12 +22,6 @@ public class FriendTests
 		GameLogin.lastLoginDate = XDate.NowDate;
 	}
 
-	static void StoppedAt(GameHarness game, string prefab, string caller)
-	{
-		Assert.Contains("Resources.Load: 'UI/" + prefab + "'", game.Log);
-		Assert.Contains("at " + caller + " (", game.Log);
-	}
-
 	[Fact]
 	public void SearchPostsTheIdAndOpensTheRequestConfirmForTheUserFound()
 	{
@@ -40,7 +34,7 @@ public class FriendTests
 			Assert.Equal(new[] { "friend/search" }, game.Scenes);
 			Assert.Equal("ID-777", game.Posted("friend/search").Fields["game_id"]);
 			Assert.Equal("key-1", game.Posted("friend/search").Fields["game_key"]);
-			StoppedAt(game, "Window/Warning2", "FriendConfirmAction.Create");
+			game.StoppedAt("Window/Warning2", "FriendConfirmAction.Create");
 		}
 	}
 
@@ -53,7 +47,7 @@ public class FriendTests
 
 			game.Run(GameHarness.C<FriendController>().Search("ID-0"));
 
-			StoppedAt(game, "Window/Warning", "WarningAction.Create");
+			game.StoppedAt("Window/Warning", "WarningAction.Create");
 			Assert.DoesNotContain("FriendConfirmAction", game.Log);
 		}
 	}
@@ -66,7 +60,7 @@ public class FriendTests
 			game.Run(GameHarness.C<FriendController>().Search("ID-1"));
 
 			Assert.Equal(new[] { "friend/search", "debug/log" }, game.Scenes);
-			StoppedAt(game, "Window/Warning", "WarningBackTitleAction.Create");
+			game.StoppedAt("Window/Warning", "WarningBackTitleAction.Create");
 		}
 	}
 
@@ -81,7 +75,7 @@ public class FriendTests
 
 			Assert.Equal(new[] { "mail/friend" }, game.Scenes);
 			Assert.Equal("5", game.Posted("mail/friend").Fields["to_user_id"]);
-			StoppedAt(game, "Window/Warning", "WarningAction.Create");
+			game.StoppedAt("Window/Warning", "WarningAction.Create");
 		}
 	}
 
@@ -98,7 +92,7 @@ public class FriendTests
 			Assert.True(UserFriendModel.CheckFriend(5));
 			Assert.Equal("Ally団", UserFriendModel.Find(x => x.friendUserId == 5).name);
 			Assert.Empty(UserMailModel.GetRequest());
-			StoppedAt(game, "Window/Warning", "WarningAction.Create");
+			game.StoppedAt("Window/Warning", "WarningAction.Create");
 		}
 	}
 
@@ -113,7 +107,7 @@ public class FriendTests
 
 			Assert.False(UserFriendModel.CheckFriend(5));
 			Assert.Single(UserMailModel.GetRequest());
-			StoppedAt(game, "Window/Warning", "WarningBackTitleAction.Create");
+			game.StoppedAt("Window/Warning", "WarningBackTitleAction.Create");
 		}
 	}
 
@@ -129,7 +123,7 @@ public class FriendTests
 			Assert.Equal("5", game.Posted("friend/reject").Fields["friend_user_id"]);
 			Assert.Empty(UserMailModel.GetRequest());
 			Assert.False(UserFriendModel.CheckFriend(5));
-			StoppedAt(game, "Window/Warning", "WarningAction.Create");
+			game.StoppedAt("Window/Warning", "WarningAction.Create");
 		}
 	}
 
@@ -145,7 +139,7 @@ public class FriendTests
 			Assert.Equal("5", game.Posted("friend/remove").Fields["friend_user_id"]);
 			Assert.False(UserFriendModel.CheckFriend(5));
 			Assert.Equal(0, UserModel.myUser.nowFriendCount);
-			StoppedAt(game, "Window/Warning", "WarningAction.Create");
+			game.StoppedAt("Window/Warning", "WarningAction.Create");
 		}
 	}
 
@@ -158,8 +152,8 @@ public class FriendTests
 			game.Run(GameHarness.C<FriendController>().SendConfirm(5));
 
 			Assert.Empty(game.Scenes);
-			StoppedAt(game, "Window/Warning4", "FriendConfirmAction.CreateForDetail");
-			StoppedAt(game, "Mail/SendWindow", "MailSendAction.Create");
+			game.StoppedAt("Window/Warning4", "FriendConfirmAction.CreateForDetail");
+			game.StoppedAt("Mail/SendWindow", "MailSendAction.Create");
 		}
 	}
 
@@ -174,7 +168,7 @@ public class FriendTests
 
 			Assert.Equal(new[] { "friend/battle" }, game.Scenes);
 			Assert.Equal("5", game.Posted("friend/battle").Fields["from_user_id"]);
-			StoppedAt(game, "Window/Warning2", "FriendConfirmAction.CreateForBattle");
+			game.StoppedAt("Window/Warning2", "FriendConfirmAction.CreateForBattle");
 		}
 	}
 
@@ -188,7 +182,7 @@ public class FriendTests
 
 			game.Run(GameHarness.C<FriendController>().Battle(5));
 
-			StoppedAt(game, "Home/Main", "HomeMainAction.Create");
+			game.StoppedAt("Home/Main", "HomeMainAction.Create");
 			Assert.DoesNotContain("FriendConfirmAction", game.Log);
 		}
 	}
@@ -205,7 +199,7 @@ public class FriendTests
 			EngineLoop.RunUntil(() => !EngineLoop.Busy);
 
 			Assert.Empty(game.Scenes);
-			StoppedAt(game, "Home/Main", "HomeMainAction.Create");
+			game.StoppedAt("Home/Main", "HomeMainAction.Create");
 		}
 	}
 
@@ -221,7 +215,7 @@ public class FriendTests
 
 			Assert.Equal(new[] { "mail/friend" }, game.Scenes);
 			Assert.Equal("5", game.Posted("mail/friend").Fields["to_user_id"]);
-			StoppedAt(game, "Home/Main", "HomeMainAction.Create");
+			game.StoppedAt("Home/Main", "HomeMainAction.Create");
 		}
 	}
 
@@ -233,7 +227,7 @@ public class FriendTests
 			game.Run(GameHarness.C<FriendController>().List());
 
 			Assert.Empty(game.Scenes);
-			StoppedAt(game, "Friend/List", "FriendListAction.Create");
+			game.StoppedAt("Friend/List", "FriendListAction.Create");
 		}
 	}
 }

@@ -49,6 +49,13 @@ public sealed class GameHarness : IDisposable
     // A reply as the scenes that decrypt their reply expect it.
     public void ReplyEncrypted(string scene, string json) { Reply(scene, CustomString.EncryptString(json)); }
 
+    // The job stopped at the prefab that the caller loads, which is not in this repository.
+    public void StoppedAt(string prefab, string caller)
+    {
+        Assert.Contains("Resources.Load: 'UI/" + prefab + "'", Log);
+        Assert.Contains("at " + caller + " (", Log);
+    }
+
     public StubRequest Posted(string scene) { return Server.Requests.LastOrDefault(r => r.Scene == scene); }
 
     public string[] Scenes { get { return Server.Requests.Select(r => r.Scene).ToArray(); } }

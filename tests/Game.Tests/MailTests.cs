@@ -21,12 +21,6 @@ public class MailTests
 
 	static UserMailModel Mail(int id) { return UserMailModel.Find(x => x.id == id); }
 
-	static void StoppedAt(GameHarness game, string prefab, string caller)
-	{
-		Assert.Contains("Resources.Load: 'UI/" + prefab + "'", game.Log);
-		Assert.Contains("at " + caller + " (", game.Log);
-	}
-
 	// The open mail as its window holds it when the delete is confirmed.
 	static void OpenWindowOf(UserMailModel mail)
 	{
@@ -45,7 +39,7 @@ public class MailTests
 			game.Run(GameHarness.C<MailController>().List());
 
 			Assert.Empty(game.Scenes);
-			StoppedAt(game, "Mail/List", "MailListAction.Create");
+			game.StoppedAt("Mail/List", "MailListAction.Create");
 		}
 	}
 
@@ -56,7 +50,7 @@ public class MailTests
 		{
 			game.Run(GameHarness.C<MailController>().List());
 
-			StoppedAt(game, "Window/Warning", "WarningAction.Create");
+			game.StoppedAt("Window/Warning", "WarningAction.Create");
 			Assert.DoesNotContain("Fade/Fade", game.Log);
 			Assert.DoesNotContain("MailListAction", game.Log);
 		}
@@ -90,7 +84,7 @@ public class MailTests
 			Assert.Equal("key-1", game.Posted("mail/open_reward").Fields["game_key"]);
 			Assert.Equal(600, UserModel.myUser.gameMoney);
 			Assert.Equal("100G", Mail(3).gameReward.displayName);
-			StoppedAt(game, "Window/Warning", "WarningAction.Create");
+			game.StoppedAt("Window/Warning", "WarningAction.Create");
 		}
 	}
 
@@ -106,7 +100,7 @@ public class MailTests
 			Assert.Equal(new[] { "mail/open_reward", "debug/log" }, game.Scenes);
 			Assert.Equal(100, UserModel.myUser.gameMoney);
 			Assert.False(Mail(3).isPresentOpen);
-			StoppedAt(game, "Window/Warning", "WarningBackTitleAction.Create");
+			game.StoppedAt("Window/Warning", "WarningBackTitleAction.Create");
 		}
 	}
 
@@ -123,7 +117,7 @@ public class MailTests
 			Assert.Equal("5", game.Posted("mail/delete_one").Fields["user_mail_id"]);
 			Assert.Null(Mail(5));
 			Assert.Equal(2, UserMailModel.GetMailCount());
-			StoppedAt(game, "Window/Warning", "WarningAction.Create");
+			game.StoppedAt("Window/Warning", "WarningAction.Create");
 		}
 	}
 
@@ -139,7 +133,7 @@ public class MailTests
 
 			Assert.NotNull(Mail(5));
 			Assert.Equal(new[] { "mail/delete_one", "debug/log" }, game.Scenes);
-			StoppedAt(game, "Window/Warning", "WarningBackTitleAction.Create");
+			game.StoppedAt("Window/Warning", "WarningBackTitleAction.Create");
 		}
 	}
 
@@ -156,7 +150,7 @@ public class MailTests
 			Assert.Equal(new[] { "3", "1", "1" }, new[] { fields["type"], fields["mail_status"], fields["temp_status"] });
 			Assert.Null(Mail(4));
 			Assert.NotNull(Mail(3));
-			StoppedAt(game, "Window/Warning", "WarningAction.Create");
+			game.StoppedAt("Window/Warning", "WarningAction.Create");
 		}
 	}
 
@@ -173,7 +167,7 @@ public class MailTests
 			Assert.True(Mail(3).isPresentOpen);
 			Assert.False(Mail(4).isPresentOpen);
 			Assert.Equal(700, UserModel.myUser.gameMoney);
-			StoppedAt(game, "Window/Warning", "WarningAction.Create");
+			game.StoppedAt("Window/Warning", "WarningAction.Create");
 		}
 	}
 
@@ -187,7 +181,7 @@ public class MailTests
 			game.Run(GameHarness.C<MailController>().Reload());
 
 			Assert.Equal(new[] { 9 }, UserMailModel.GetList().Select(x => x.id).ToArray());
-			StoppedAt(game, "Window/Warning", "WarningAction.Create");
+			game.StoppedAt("Window/Warning", "WarningAction.Create");
 		}
 	}
 
@@ -200,7 +194,7 @@ public class MailTests
 
 			Assert.Equal(new[] { "mail/reload", "debug/log" }, game.Scenes);
 			Assert.Equal(3, UserMailModel.GetMailCount());
-			StoppedAt(game, "Window/Warning", "WarningBackTitleAction.Create");
+			game.StoppedAt("Window/Warning", "WarningBackTitleAction.Create");
 		}
 	}
 
@@ -216,7 +210,7 @@ public class MailTests
 			var fields = game.Posted("mail/send").Fields;
 			Assert.Equal("5", fields["to_user_id"]);
 			Assert.Equal("よろしく & thanks", WWW.UnEscapeURL(fields["text"]));
-			StoppedAt(game, "Window/Warning", "WarningAction.Create");
+			game.StoppedAt("Window/Warning", "WarningAction.Create");
 		}
 	}
 
@@ -228,7 +222,7 @@ public class MailTests
 			game.Run(GameHarness.C<MailController>().Send(5, "hi"));
 
 			Assert.Equal(new[] { "mail/send" }, game.Scenes);
-			StoppedAt(game, "Window/Warning", "WarningAction.Create");
+			game.StoppedAt("Window/Warning", "WarningAction.Create");
 			Assert.DoesNotContain("WarningBackTitleAction", game.Log);
 		}
 	}

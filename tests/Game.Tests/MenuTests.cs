@@ -4,12 +4,6 @@ using Xunit;
 
 public class MenuTests
 {
-	static void StoppedAt(GameHarness game, string prefab, string caller)
-	{
-		Assert.Contains("Resources.Load: 'UI/" + prefab + "'", game.Log);
-		Assert.Contains("at " + caller + " (", game.Log);
-	}
-
 	[Fact]
 	public void TheListClearsTheScreenAndOpensTheMenu()
 	{
@@ -22,7 +16,7 @@ public class MenuTests
 
 			Assert.True(old == null);
 			Assert.Empty(game.Scenes);
-			StoppedAt(game, "Menu/List", "MenuListAction.Create");
+			game.StoppedAt("Menu/List", "MenuListAction.Create");
 		}
 	}
 
@@ -42,7 +36,7 @@ public class MenuTests
 			game.Run(routine);
 
 			Assert.Empty(game.Scenes);
-			StoppedAt(game, "Network/Info", "WebViewWindowAction.Create");
+			game.StoppedAt("Network/Info", "WebViewWindowAction.Create");
 			Assert.Contains("MenuController+<" + page + ">", game.Log);
 		}
 	}
