@@ -517,7 +517,7 @@ public class ArenaController : CommonController {
         // Unlike the other flows, this failure path and the maintenance path do not turn input
         // back on, so they rely on the retry or maintenance dialog to handle input.
         if (!result.GetBool("status")) {
-            RertyError(GameRetry.RetryStatus.RankUpBattle);
+            RertyError(GameRetry.RetryStatus.RankUpBattleConfirm);
             yield break;
         }
 
