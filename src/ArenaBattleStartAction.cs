@@ -24,8 +24,8 @@ public class ArenaBattleStartAction : CommonAction {
 		
 		CustomGameObject.FindChild(MainPanel, "EnemyInfo/Name").GetComponent<UILabel>().text = UserModel.myUser.displayName;
 		CustomGameObject.FindChild(MainPanel, "EnemyInfo/Rank").GetComponent<UILabel>().text = "プレイヤーランク：" + UserModel.myUser.level;
-		CustomGameObject.FindChild(MainPanel, "PlayerInfo/Name").GetComponent<UILabel>().text = GameBattle.enemyDisplayRank;
-		CustomGameObject.FindChild(MainPanel, "PlayerInfo/Rank").GetComponent<UILabel>().text = GameBattle.enemyDisplayName;
+		CustomGameObject.FindChild(MainPanel, "PlayerInfo/Name").GetComponent<UILabel>().text = GameBattle.enemyDisplayName;
+		CustomGameObject.FindChild(MainPanel, "PlayerInfo/Rank").GetComponent<UILabel>().text = GameBattle.enemyDisplayRank;
 		
 		// Four slots per side; a slot past the unit count is hidden instead of left empty.
 		for (int i = 0; i < 4; ++i)
