@@ -58,15 +58,9 @@ namespace UnityEngine
         public int height { get; set; }
     }
 
-    public class Texture2D : Texture
-    {
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
-    }
+    public class Texture2D : Texture { }
 
-    public class Shader : Object
-    {
-        public static Shader Find(string name) { return new Shader { name = name }; }
-    }
+    public class Shader : Object { }
 
     public class Material : Object
     {
@@ -80,7 +74,6 @@ namespace UnityEngine
 
     public class AudioClip : Object
     {
-        public float length { get; set; }
     }
 
     public class Renderer : Component
@@ -98,10 +91,7 @@ namespace UnityEngine
             }
             set { material_ = value; }
         }
-        public int sortingOrder { get; set; }
     }
-
-    public class MeshRenderer : Renderer { }
 
     public class Collider : Component
     {
@@ -119,7 +109,6 @@ namespace UnityEngine
         public static Camera main { get { return FindObjectOfType<Camera>(); } }
         public float orthographicSize { get; set; } = 1f;
         public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
-        public float depth { get; set; }
         public Vector3 WorldToScreenPoint(Vector3 position) { return position; }
     }
 
@@ -129,12 +118,8 @@ namespace UnityEngine
         public float volume { get; set; } = 1f;
         public bool loop { get; set; }
         public bool mute { get; set; }
-        public bool playOnAwake { get; set; } = true;
         public bool isPlaying { get; private set; }
         public void Play() { isPlaying = clip != null; }
         public void Stop() { isPlaying = false; }
-        public void Pause() { isPlaying = false; }
-        public void PlayOneShot(AudioClip clip) { }
-        public void PlayOneShot(AudioClip clip, float volumeScale) { }
     }
 }

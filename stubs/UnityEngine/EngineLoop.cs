@@ -13,11 +13,11 @@ namespace UnityEngine
     {
         public const float FrameTime = 1f / 30f;
         internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
-        static readonly List<KeyValuePair<Object, float>> pendingDestroys = new List<KeyValuePair<Object, float>>();
+        static readonly List<Object> pendingDestroys = new List<Object>();
 
-        internal static void DestroyLater(Object obj, float at)
+        internal static void DestroyLater(Object obj)
         {
-            pendingDestroys.Add(new KeyValuePair<Object, float>(obj, at));
+            pendingDestroys.Add(obj);
         }
 
         // One frame: Start for new scripts, Update, the coroutines, LateUpdate, then the destroys.
@@ -38,12 +38,8 @@ namespace UnityEngine
                     if (co.Ready()) co.Resume();
             foreach (var b in Live().Where(b => b.started && b.Defines("LateUpdate")).ToArray())
                 if (!b.destroyed && b.isActiveAndEnabled) b.Send("LateUpdate");
-            foreach (var pair in pendingDestroys.ToArray())
-            {
-                if (pair.Value > Time.time) continue;
-                pendingDestroys.Remove(pair);
-                Object.DestroyImmediate(pair.Key);
-            }
+            foreach (var obj in pendingDestroys.ToArray()) Object.DestroyImmediate(obj);
+            pendingDestroys.Clear();
         }
 
         static IEnumerable<MonoBehaviour> Live()
@@ -99,7 +95,6 @@ namespace UnityEngine
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
-        public static float timeSinceLevelLoad { get { return time; } }
         public static int frameCount { get; private set; }
         public static float timeScale { get; set; } = 1f;
 
@@ -127,8 +122,6 @@ namespace UnityEngine
         internal readonly float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
-
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
 
     public sealed class Coroutine : YieldInstruction
     {

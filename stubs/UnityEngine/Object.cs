@@ -27,10 +27,10 @@ namespace UnityEngine
         public override int GetHashCode() { return base.GetHashCode(); }
         public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
-        public static void Destroy(Object obj) { Destroy(obj, 0f); }
-        public static void Destroy(Object obj, float t)
+        // At the end of the frame.
+        public static void Destroy(Object obj)
         {
-            if (!IsNull(obj)) EngineLoop.DestroyLater(obj, Time.time + t);
+            if (!IsNull(obj)) EngineLoop.DestroyLater(obj);
         }
         public static void DestroyImmediate(Object obj)
         {
@@ -47,13 +47,6 @@ namespace UnityEngine
             if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
             Object copy = original.CloneObject();
             if (!(original is GameObject) && !(original is Component)) copy.name = original.name + "(Clone)";
-            return copy;
-        }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            Object copy = Instantiate(original);
-            var t = copy is GameObject g ? g.transform : (copy as Component)?.transform;
-            if (t != null) { t.localPosition = position; t.localRotation = rotation; }
             return copy;
         }
         public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
@@ -432,8 +425,6 @@ namespace UnityEngine
         {
             foreach (var co in coroutines.ToArray()) co.Stop();
         }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 
     public class Transform : Component, IEnumerable
@@ -449,12 +440,6 @@ namespace UnityEngine
             get { return localRotation.eulerAngles; }
             set { localRotation = Quaternion.Euler(value); }
         }
-        public Quaternion rotation
-        {
-            get { return parent_ == null ? localRotation : parent_.rotation * localRotation; }
-            set { localRotation = parent_ == null ? value : Quaternion.Inverse(parent_.rotation) * value; }
-        }
-        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 
         // World placement: the parent's scale and position, without rotation (nothing here draws).
         public Vector3 lossyScale
@@ -503,7 +488,6 @@ namespace UnityEngine
             localRotation = from.localRotation;
         }
 
-        public Transform root { get { return parent_ == null ? this : parent_.root; } }
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
         public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
@@ -520,10 +504,5 @@ namespace UnityEngine
             return current;
         }
         public Transform FindChild(string name) { return Find(name); }
-        public bool IsChildOf(Transform other)
-        {
-            for (var t = this; t != null; t = t.parent_) if (t == other) return true;
-            return false;
-        }
     }
 }
