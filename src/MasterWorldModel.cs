@@ -360,7 +360,7 @@ public class MasterWorldModel : CommonModel
 	public bool isClear
 	{
 		get{
-			UserQuestModel wh = null;
+			UserQuestModel wh = UserQuestModel.GetByMasterQuestId(clearId);
 			return wh != null ? wh.clear : false;
 		}
 	}

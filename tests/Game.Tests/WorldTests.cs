@@ -38,6 +38,25 @@ public class WorldTests : System.IDisposable
         }
     }
 
+    // The world list shows the normal worlds that are open; a world opened by another world
+    // waits for that world's clear quest.
+    [Fact]
+    public void AWorldOpenedByAnotherWorldOpensOnceThatWorldsClearQuestIsCleared()
+    {
+        GameValue.SetDataForMaster(new JsonObject("{\"master_world\":[{\"id\":101,\"type\":1,\"clear_id\":10122,\"condition_type\":8},"
+            + "{\"id\":102,\"type\":1,\"condition_type\":3,\"condition_id\":101}]}"));
+        System.Func<int, int[]> opensWith = clear =>
+        {
+            GameValue.SetDataForUser(new JsonObject("{\"user_quest\":[{\"master_quest_id\":10122,\"clear\":" + clear + "}]}"));
+            return MasterWorldModel.GetOpens().Select(x => x.id).ToArray();
+        };
+
+        Assert.Equal(new[] { 101 }, opensWith(0));
+        Assert.False(MasterWorldModel.Find(x => x.id == 101).isClear);
+        Assert.Equal(new[] { 102, 101 }, opensWith(1));
+        Assert.True(MasterWorldModel.Find(x => x.id == 101).isClear);
+    }
+
     [Fact]
     public void HelperAsksTheServerForTheHelpersAndListsThem()
     {
