@@ -81,9 +81,12 @@ public class ArenaTopAction : CommonAction {
             yield break;
         }
 
-        // UpdateMessage reads messages[0], so an empty message list from the server would throw
-        // here.
+        // UpdateMessage reads messages[0], so an empty message list from the server ends here.
         messages = result.GetListToString("message");
+        if(messages.Count == 0) {
+            GameCore.instance.ActiveClick(true);
+            yield break;
+        }
         yield return null;
 
         MessagePanel.SetActive(true);
