@@ -1121,8 +1121,8 @@ public class BattleAction : CommonAction
 		// the exception is caught and only logged, and the labels after it are left as they were.
 		try
 		{
-			CustomGameObject.FindChild(this.Gets, "ItemValue").GetComponent<UILabel>().text = string.Empty + (unitCount + int.Parse(CustomGameObject.FindChild(this.Gets, "ItemValue").GetComponent<UILabel>().text));
-			CustomGameObject.FindChild(this.Gets, "UnitValue").GetComponent<UILabel>().text = string.Empty + (itemCount + int.Parse(CustomGameObject.FindChild(this.Gets, "UnitValue").GetComponent<UILabel>().text));
+			CustomGameObject.FindChild(this.Gets, "ItemValue").GetComponent<UILabel>().text = string.Empty + (itemCount + int.Parse(CustomGameObject.FindChild(this.Gets, "ItemValue").GetComponent<UILabel>().text));
+			CustomGameObject.FindChild(this.Gets, "UnitValue").GetComponent<UILabel>().text = string.Empty + (unitCount + int.Parse(CustomGameObject.FindChild(this.Gets, "UnitValue").GetComponent<UILabel>().text));
 			CustomGameObject.FindChild(this.Gets, "GoldValue").GetComponent<UILabel>().text = string.Empty + (goldCount + int.Parse(CustomGameObject.FindChild(this.Gets, "GoldValue").GetComponent<UILabel>().text));
 		}
 		catch
