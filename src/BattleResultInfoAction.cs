@@ -393,7 +393,7 @@ public class BattleResultInfoAction : CommonAction {
                 level = MasterLevelModel.GetNowLevelStatus(beforeRank + 1);
             }
 
-            UpdatePlayerResult(startExp, beforeExp, level.need_exp);
+            UpdatePlayerResult(startExp, beforeExp, level != null ? level.need_exp : UserModel.myUser.needExp);
 
             // The popup pauses the count. The loop resumes only after the 3-second display.
             if(isRankUp){
@@ -759,6 +759,7 @@ public class BattleResultInfoAction : CommonAction {
 
             if(dropUnits.Count > i){
 
+                Unit.SetActive(true);
                 Unit.GetComponent<TweenScale>().ResetToBeginning();
                 Unit.GetComponent<TweenScale>().enabled = false;
                 CustomGameObject.SetScale(Unit, 1.0f);
