@@ -138,10 +138,11 @@ public class BattleUnitAction : CommonAction {
 			var effect = unit.GetEffectsShow()[index];
 			
 			// effect[1] holds the status id. Effects without an icon entry keep count at 30, so
-			// the next frame retries the same index.
+			// the next frame tries the next index.
 			var masterEffect = MasterEffectStatusModel.Find(x => x.id == effect[1] && x.isIcon);
 			if (masterEffect == null){
 				count = 30;
+				effectIndex = index + 1;
 			} else {
 				// ツールチップ.
 				if (Effect != null) {
@@ -468,8 +469,8 @@ public class BattleUnitAction : CommonAction {
 		var sum = 0;
 		int offsetX = 0;
 		var index = unit.partyMember;
-		// Normal battles place enemies side by side by sprite width, centred on 0. This assumes
-		// partyMember is the enemy's 0-based index in GetUnitByEnemies and every reference is set.
+		// Normal battles place enemies side by side by sprite width, centred on 0. partyMember is
+		// 1-based, so the sum runs through this enemy's own width; every reference must be set.
 		if (GameBattle.isNormalBattle) {
 			for (var i = 0; i < index; i++) {
 				var tempUnit = GameBattle.GetUnitByEnemies()[i];
@@ -479,8 +480,8 @@ public class BattleUnitAction : CommonAction {
 			foreach (var enemy in GameBattle.GetUnitByEnemies()){
 				offsetX += enemy.reference.GetUnitWidth();
 			}
-			// Example: widths 100,200,100 give total 400, and the second enemy sits at -200 + 100
-			// - 100 = -200.
+			// Example: widths 100,200,100 give total 400, and the second enemy sits at -200 + 300
+			// - 100 = 0.
 			CustomGameObject.SetPositionX(gameObject, - (offsetX / 2) + sum - (unit.reference.GetUnitWidth() / 2));
 		} else {
 			// Otherwise fixed 160 spacing for 1 to 4 enemies using 1-based partyMember. Larger
