@@ -69,7 +69,7 @@ public class CommonController : MonoBehaviour {
 		else {
 			// 警告ウィンドウを表示
 			FatalError (
-				0
+				addDepth
 			);
 		}
 		
@@ -118,7 +118,7 @@ public class CommonController : MonoBehaviour {
 			} else {
 				// 警告ウィンドウを表示
 				FatalError (
-					0
+					addDepth
 				);
 			}
 			
@@ -145,7 +145,7 @@ public class CommonController : MonoBehaviour {
 			} else {
 				// 警告ウィンドウを表示
 				WarningError (
-					0
+					addDepth
 				);
 			}
 			
