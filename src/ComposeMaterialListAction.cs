@@ -112,7 +112,9 @@ public class ComposeMaterialListAction : UnitCommonAction {
                     resultPowerUp += 1;
                 }
 
-                resultPowerUp += userUnit.powerUpCount;
+                if (userUnit != null) {
+                    resultPowerUp += userUnit.powerUpCount;
+                }
             }
 
             if (resultPowerUp > GameValue.maxPowerUp) {
