@@ -218,14 +218,14 @@ public class ComposeResultAction : UnitCommonAction {
         UpdateSt(CustomGameObject.FindChild(Info, "LvSt"), selectUserUnit.lv, afterLvLimit);
         
         // The before value uses the pre-merge level and bonuses. The after value uses the clamped
-        // level plus the power-up and bonus differences.
-        UpdateSt(CustomGameObject.FindChild(Status, "HpSt"), selectUserUnit.GetLvHp(selectUserUnit.lv) + selectUserUnit.addHp, selectUserUnit.GetLvHp(afterLvLimit,addPowerUp) + addHp);
-        UpdateSt(CustomGameObject.FindChild(Status, "MpSt"), selectUserUnit.GetLvMp(selectUserUnit.lv) + selectUserUnit.addMp, selectUserUnit.GetLvMp(afterLvLimit,addPowerUp) + addMp);
-        UpdateSt(CustomGameObject.FindChild(Status, "AtkSt"), selectUserUnit.GetLvAtk(selectUserUnit.lv) + selectUserUnit.addAtk, selectUserUnit.GetLvAtk(afterLvLimit,addPowerUp) + addAtk);
-        UpdateSt(CustomGameObject.FindChild(Status, "DefSt"), selectUserUnit.GetLvDef(selectUserUnit.lv) + selectUserUnit.addDef, selectUserUnit.GetLvDef(afterLvLimit,addPowerUp) + addDef);
-        UpdateSt(CustomGameObject.FindChild(Status, "MatSt"), selectUserUnit.GetLvMat(selectUserUnit.lv) + selectUserUnit.addMat, selectUserUnit.GetLvMat(afterLvLimit,addPowerUp) + addMat);
-        UpdateSt(CustomGameObject.FindChild(Status, "MdfSt"), selectUserUnit.GetLvMdf(selectUserUnit.lv) + selectUserUnit.addMdf, selectUserUnit.GetLvMdf(afterLvLimit,addPowerUp) + addMdf);
-        UpdateSt(CustomGameObject.FindChild(Status, "SpdSt"), selectUserUnit.GetLvSpd(selectUserUnit.lv) + selectUserUnit.addSpd, selectUserUnit.GetLvSpd(afterLvLimit,addPowerUp) + addSpd);
+        // level plus the power-up difference, the pre-merge bonuses and the bonus differences.
+        UpdateSt(CustomGameObject.FindChild(Status, "HpSt"), selectUserUnit.GetLvHp(selectUserUnit.lv) + selectUserUnit.addHp, selectUserUnit.GetLvHp(afterLvLimit,addPowerUp) + selectUserUnit.addHp + addHp);
+        UpdateSt(CustomGameObject.FindChild(Status, "MpSt"), selectUserUnit.GetLvMp(selectUserUnit.lv) + selectUserUnit.addMp, selectUserUnit.GetLvMp(afterLvLimit,addPowerUp) + selectUserUnit.addMp + addMp);
+        UpdateSt(CustomGameObject.FindChild(Status, "AtkSt"), selectUserUnit.GetLvAtk(selectUserUnit.lv) + selectUserUnit.addAtk, selectUserUnit.GetLvAtk(afterLvLimit,addPowerUp) + selectUserUnit.addAtk + addAtk);
+        UpdateSt(CustomGameObject.FindChild(Status, "DefSt"), selectUserUnit.GetLvDef(selectUserUnit.lv) + selectUserUnit.addDef, selectUserUnit.GetLvDef(afterLvLimit,addPowerUp) + selectUserUnit.addDef + addDef);
+        UpdateSt(CustomGameObject.FindChild(Status, "MatSt"), selectUserUnit.GetLvMat(selectUserUnit.lv) + selectUserUnit.addMat, selectUserUnit.GetLvMat(afterLvLimit,addPowerUp) + selectUserUnit.addMat + addMat);
+        UpdateSt(CustomGameObject.FindChild(Status, "MdfSt"), selectUserUnit.GetLvMdf(selectUserUnit.lv) + selectUserUnit.addMdf, selectUserUnit.GetLvMdf(afterLvLimit,addPowerUp) + selectUserUnit.addMdf + addMdf);
+        UpdateSt(CustomGameObject.FindChild(Status, "SpdSt"), selectUserUnit.GetLvSpd(selectUserUnit.lv) + selectUserUnit.addSpd, selectUserUnit.GetLvSpd(afterLvLimit,addPowerUp) + selectUserUnit.addSpd + addSpd);
         
         UpdatePlus(CustomGameObject.FindChild(Status, "HpSt"), selectUserUnit.addHp,addHp);
         UpdatePlus(CustomGameObject.FindChild(Status, "MpSt"), selectUserUnit.addMp,addMp);
