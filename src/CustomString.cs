@@ -62,6 +62,6 @@ public static class CustomString
         System.IO.MemoryStream ms = new System.IO.MemoryStream(encryptedData);
         CryptoStream cs = new CryptoStream(ms, Decryptor, CryptoStreamMode.Read);
         cs.Read(plainText, 0, plainText.Length);
-        return System.Text.Encoding.UTF8.GetString(plainText);
+        return System.Text.Encoding.UTF8.GetString(plainText).TrimEnd('\0');
     }
 }

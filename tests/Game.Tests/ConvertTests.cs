@@ -14,7 +14,7 @@ public class ConvertTests
 	// What the server reads from a field that the client encrypted and escaped.
 	static string Decrypted(string field)
 	{
-		return CustomString.DecryptString(WWW.UnEscapeURL(field)).TrimEnd('\0');
+		return CustomString.DecryptString(WWW.UnEscapeURL(field));
 	}
 
 	[Fact]
@@ -28,7 +28,7 @@ public class ConvertTests
 
 			Assert.Equal("key-1", game.Posted("convert/open").Fields["game_key"]);
 			// CustomString pads with zeros, and decryption keeps the padding.
-			Assert.Equal("pw-1", GameConvert.convertPassword.TrimEnd('\0'));
+			Assert.Equal("pw-1", GameConvert.convertPassword);
 			game.StoppedAt("Window/ConvertWindow", "ConvertInfoAction.Create");
 		}
 	}
@@ -44,7 +44,7 @@ public class ConvertTests
 			game.Run(GameHarness.C<ConvertController>().UpdatePassword());
 
 			Assert.Equal(new[] { "convert/update_password" }, game.Scenes);
-			Assert.Equal("pw-2", GameConvert.convertPassword.TrimEnd('\0'));
+			Assert.Equal("pw-2", GameConvert.convertPassword);
 			Assert.DoesNotContain("Resources.Load", game.Log);
 		}
 	}
@@ -59,7 +59,7 @@ public class ConvertTests
 
 			game.Run(GameHarness.C<ConvertController>().UpdatePassword());
 
-			Assert.Equal("pw-1", GameConvert.convertPassword.TrimEnd('\0'));
+			Assert.Equal("pw-1", GameConvert.convertPassword);
 			game.StoppedAt("Window/Warning", "WarningBackTitleAction.Create");
 		}
 	}
