@@ -47,9 +47,12 @@ public class DungeonLobbyAction : CommonAction
 
     protected override GameObject Footer { get { return CustomGameObject.FindChild(BottomAnchor, "FooterPanel/Footer"); } }
 
+    private List<GameObject> questObjects = new List<GameObject>();
+
     private GameObject CreateForObject(string pass)
     {
         var obj = GameView.CreateParts("Dungeon/" + pass, Objects);
+        questObjects.Add(obj);
         obj.GetComponent<UISprite>().atlas = masterDungeon.atlas;
         return obj;
     }
@@ -193,6 +196,9 @@ public class DungeonLobbyAction : CommonAction
     /// </summary>
     private void UpdateQuestUI()
     {
+        foreach (var old in questObjects) if (old != null) Destroy(old);
+        questObjects.Clear();
+
         var posy = 350;
         // The side is chosen from the count's parity so the first section always ends up on the
         // same side, whatever the number of sections.
