@@ -84,8 +84,7 @@ public class EvolutionExtendAction : CommonAction {
 		UpdateList();
 		UpdateFooter();
 
-		// UpdateUI runs after every pick, so the button action and unit label are set up again
-		// each time.
+		// UpdateUI runs when the panel is created; picks refresh only the list state and footer.
 		GameView.UpdateButtonAction(CustomGameObject.FindChild(BottomAnchor,"DetailWindow/Buttons/ButtonOK"), new GameCore.Callback(ActionButton),1);
 
 		// 矢印消去
@@ -209,12 +208,14 @@ public class EvolutionExtendAction : CommonAction {
 			GameValue.selectList.Remove(skill.id);
 			selectIndex.Remove(index);
 			selectSkills.Remove(skill.id);
-			UpdateUI();
+			UpdateListUI();
+			UpdateFooter();
 		} else if ( CheckPossileSelect() && dup.count < GameValue.maxDupSkill && !CheckSelectSkill(skill.id) ) {
 			GameValue.selectList.Add(skill.id);
 			selectIndex.Add(index);
 			selectSkills.Add(skill.id);
-			UpdateUI();
+			UpdateListUI();
+			UpdateFooter();
 		}
 	}
 }
