@@ -32,10 +32,11 @@ public class FriendInfoAction : CommonAction {
 	}
 
 	/// <summary>
-	/// Unlike UpdateUI, this neither clears the cached JSON and unit nor rebinds the frame tap, so
-	/// a second call keeps showing the first source's data.
+	/// Unlike UpdateUI, this does not rebind the frame tap.
 	/// </summary>
 	public void UpdateNonButtonUI(object search){
+		this.jsonObject_ = null;
+		this.unit_ = null;
 		this.search = search;
 		CustomGameObject.FindChild (this.gameObject, "Frame").GetComponent <UnitFrameAction>().SettingForGameUnit(this.unit);
 		CustomGameObject.FindChild (this.gameObject, "Name").GetComponent <UILabel> ().text = name;
