@@ -1573,14 +1573,14 @@ public class GameBattle
                     Unit target2 = targetX;
                     for (int i = 0; i < gameCommand.attackCount; i++)
                     {
-                        if (target2.CheckEffect(3, GameValue.effectProtect) && gameCommand.masterEffect != null && gameCommand.effectTarget == 1 && (
+                        if (target2.CheckEffect(8, GameValue.effectProtect) && (gameCommand.masterEffect != null && gameCommand.effectTarget == 1 && (
                             gameCommand.effectType == 1 ||
                             gameCommand.effectType == 2 ||
                             gameCommand.effectType == 3 ||
                             gameCommand.effectType == 4)
                             ||
-                            (gameCommand.masterEffect == null && gameCommand.masterSkill == null || gameCommand.masterItem == null)
-                            )
+                            (gameCommand.masterEffect == null && gameCommand.masterSkill == null && gameCommand.masterItem == null)
+                            ))
                         {
                             Dictionary<int, int> protectEffect = target2.GetEffect(8, GameValue.effectProtect);
                             if (protectEffect != null)

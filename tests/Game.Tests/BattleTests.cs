@@ -271,6 +271,24 @@ public class BattleRuleTests
     }
 
     [Fact]
+    public void ACoveredEnemyHealingItselfIsHealedItself()
+    {
+        using (new GameHarness())
+        {
+            Battle.Begin("1_1");
+            GameBattle.Unit first = Battle.Enemy(1), second = Battle.Enemy(2);
+            second.SetCommandForAuto(2, first.id, 6);
+            GameBattle.ExecuteBattleAction(second);
+            first.ExecuteDamageHp(20);
+
+            first.SetCommandForAuto(2, first.id, 2);
+            GameBattle.ExecuteBattleAction(first);
+
+            Assert.Equal(first.hp, first.nowHp);
+        }
+    }
+
+    [Fact]
     public void AMissedSkillPlaysItsOwnAnimationWithoutTheHitShake()
     {
         using (new GameHarness())
