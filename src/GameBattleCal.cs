@@ -151,9 +151,8 @@ public class GameBattleCal {
          }
        }
      }
-     // gameCommand is dereferenced here even though it is null-checked above, so a null command
-     // throws at this line.
-     return DamageLate(unit, targetUnit, damage, gameCommand.element);
+     // A null command has no element, so element 0 is used, which is neutral.
+     return DamageLate(unit, targetUnit, damage, gameCommand != null ? gameCommand.element : 0);
    }
 
    /// <summary>
