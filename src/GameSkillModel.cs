@@ -117,8 +117,8 @@ public class GameSkillModel : CommonModel
 				if ( plus == 1 ) { value = Mathf.CeilToInt( masterSkill.consume - (masterSkill.consume < 10 ? 1 : masterSkill.consume * 0.1f ) ); }
 				if ( plus == 2 ) { value = Mathf.CeilToInt( masterSkill.consume - (masterSkill.consume < 10 ? 2 : masterSkill.consume * 0.2f ) ); }
 				if ( plus == 3 ) { value = Mathf.CeilToInt( masterSkill.consume - (masterSkill.consume < 10 ? 3 : masterSkill.consume * 0.3f ) ); }
-				// A negative result becomes 1, but a result of 0 stays 0.
-				if ( value < 0 ) { value = 1; }
+				// A negative result, or a 0 reached by discounting a positive cost, becomes 1.
+				if ( value < 0 || ( value == 0 && masterSkill.consume > 0 ) ) { value = 1; }
 				return value;
 			} else {
 				return masterSkill.consume;
