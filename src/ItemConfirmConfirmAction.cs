@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// Compose or upgrade window. The count is bounded by gold per craft and the item's count, and the
+/// Compose or upgrade window. The count is bounded by gold per craft, owned materials and the item's count, and the
 /// window lists the materials and the gold cost.
 /// </summary>
 public class ItemConfirmConfirmAction : CommonWindowAction {
@@ -24,9 +24,9 @@ public class ItemConfirmConfirmAction : CommonWindowAction {
 	MasterTownModel shop { get { return MasterTownModel.GetSelectShop(); } }
 	/// <summary>
 	/// Like the shop limit, but it divides by needMoney. For example, 500 gold at 120 each is 4,
-	/// then capped by masterItem.count.
+	/// then capped by masterItem.count and by the crafts the owned materials allow.
 	/// </summary>
-	int maxCount { get{ int i = UserModel.myUser.gameMoney / goods.needMoney; if(masterItem.count < i){ i = masterItem.count; } return i; } }
+	int maxCount { get{ int i = UserModel.myUser.gameMoney / goods.needMoney; if(masterItem.count < i){ i = masterItem.count; } foreach(MasterComposeItemConditionModel c in goods.masterComposeItemConditionList){ if(c.count > 0 && UserItemModel.GetItemsCount(c.masterItemId) / c.count < i){ i = UserItemModel.GetItemsCount(c.masterItemId) / c.count; } } return i; } }
 	MasterItemModel masterItem { get { return goods.masterItem; } }
 	
 	protected GameObject Input { get { return CustomGameObject.FindChild(Window,"Input"); } }
