@@ -57,6 +57,7 @@ public class MailListAction : CommonAction
 			GameObject obj = CustomGameObject.FindChild(Objects,"List" + i);
 			if(obj != null)
 			{
+				obj.SetActive(true);
 				obj.GetComponent<MailButtonAction>().Setting(mails[i],i);
 				obj.GetComponent<MailButtonAction>().UpdateUI();
 			}
