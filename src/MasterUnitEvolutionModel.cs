@@ -49,6 +49,9 @@ public class MasterUnitEvolutionModel : CommonModel {
         if (model.item_id_4 > 0 && UserItemModel.GetItemsCount(model.item_id_4) < model.item_count_4) {
             return false;
         }
+        if (model.item_id_5 > 0 && UserItemModel.GetItemsCount(model.item_id_5) < model.item_count_5) {
+            return false;
+        }
 
         // Every required slot that was checked is satisfied.
         return true;
