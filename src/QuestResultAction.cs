@@ -441,9 +441,9 @@ public class QuestResultAction : CommonAction
 	private IEnumerator Action_1()
 	{
 		// DungeonActionによるAPが一時停止して残りAPの計算がおかしい＆Junction呼出し前にDungeonActionのUpdateがUIを再描画する（同一オブジェクト）ので先に変数を更新してしまう。
-		yield return StartCoroutine(GameData.JunctionForUser(result));
-		// The local user values are set only after the junction coroutine has finished.
+		// The local user values are set before the junction coroutine starts.
 		GameValue.SetDataForUser(result);
+		yield return StartCoroutine(GameData.JunctionForUser(result));
 		Action();
 	}
 
@@ -622,7 +622,7 @@ public class QuestResultAction : CommonAction
 
 				unit.jobBeforeExp = unit.jobBeforeExp + addExp;
 
-				MasterLevelJobModel level = MasterLevelJobModel.Find((MasterLevelJobModel x) => { return x.level == unit.jobBeforeLv + 1 && x.rare == userUnit.rare; });
+				MasterLevelJobModel level = MasterLevelJobModel.Find((MasterLevelJobModel x) => { return x.level == unit.jobBeforeLv + 1 && x.rare == userUnit.mainJob.rare; });
 
 				bool isLevelUp = false;
 				while (level != null && level.needExp <= unit.jobBeforeExp && userUnit.nowMasterJob.maxLevel > unit.jobBeforeLv)
