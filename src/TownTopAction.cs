@@ -229,10 +229,14 @@ public class TownTopAction : CommonAction {
 			yield break;
 		}
 		messages = json.GetListToString("message");
+		if(messages.Count == 0){
+			GameCore.instance.ActiveClick(true);
+			yield break;
+		}
 		yield return null;
 		MessagePanel.SetActive(true);
-		// UpdateMessage reads messages[0], so a successful reply with an empty message list would
-		// fail at this point.
+		// UpdateMessage reads messages[0]; a reply with an empty message list has already
+		// returned above.
 		UpdateMessage();
 		yield return null;
 		GameCore.instance.ActiveClick(true);
