@@ -50,9 +50,10 @@ public class UISpriteAnimationCustom : UISpriteAnimation {
             if (str.Contains("anime"))
                 continue;
 
-            // int.Parse throws on a non-numeric remainder rather than reaching the return.
-            if (int.Parse(str).GetType() != typeof(int))
-                return;
+            // A non-numeric remainder is skipped.
+            int num;
+            if (!int.TryParse(str, out num))
+                continue;
 
             // Numbers are zero-padded to three digits, e.g. prefix+"7" becomes prefix+"007", so
             // frames sort in numeric order.
