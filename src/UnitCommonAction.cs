@@ -71,9 +71,9 @@ public class UnitCommonAction : CommonAction {
 			} else if (UserModel.myUser.sortForUnit == 9) {
 				gameSort.value = userUnit.totalAdd;
 			} else if (UserModel.myUser.sortForUnit == 10) {
-				// Negated because the list ends in descending order, so a higher rarity gives a
-				// smaller value and lands lower.
-				gameSort.value = userUnit.rare * -1;//レア度は大きい方が上位
+				// Not negated because the list ends in descending order, so a higher rarity gives a
+				// larger value and lands higher.
+				gameSort.value = userUnit.rare;//レア度は大きい方が上位
 			} else if (UserModel.myUser.sortForUnit == 11) {
 				gameSort.value = userUnit.element * -1; //-1をかけて、属性小さい => 上位
 			} else if (UserModel.myUser.sortForUnit == 12) {
