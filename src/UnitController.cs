@@ -313,8 +313,8 @@ public class UnitController : CommonController
     public IEnumerator Rename(UserUnitModel userUnit, string name)
     {
 
-        // No loading indicator is shown for this request, and on failure input is left to the
-        // warning popup.
+        // No loading indicator is shown for this request, and on failure input is re-enabled
+        // after one frame so the warning popup can be dismissed.
         GameCore.instance.ActiveClick(false);
         // api
         GameApi api = new GameApi();
@@ -334,6 +334,8 @@ public class UnitController : CommonController
         {
             ThrowError(api.result);
             WarningAction.Create("警告", "変更できませんでした\n時間をおいてから再度行ってください", 36000);
+            yield return null;
+            GameCore.instance.ActiveClick(true);
             yield break;
         }
         // レスポンスを解析
@@ -344,6 +346,8 @@ public class UnitController : CommonController
         {
             ThrowError(api.result);
             WarningAction.Create("警告", "変更できませんでした\n時間をおいてから再度行ってください", 36000);
+            yield return null;
+            GameCore.instance.ActiveClick(true);
             yield break;
         }
 
