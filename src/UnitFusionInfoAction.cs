@@ -125,9 +125,9 @@ public class UnitFusionInfoAction : CommonAction {
 
 		CustomGameObject.FindChild(Info, "GetExp/value").GetComponent<UILabel>().text = getExp.ToString();
 
-		// A unit whose next level would reach maxLv is shown as capped: no experience target, an
+		// A unit whose level after fusion reaches maxLv is shown as capped: no experience target, an
 		// empty gauge and the after-gauge hidden.
-		if (selectUserUnit.maxLv <= afterLv + 1) {
+		if (selectUserUnit.maxLv <= afterLv) {
 			CustomGameObject.FindChild(Info, "NeedExp/lv").GetComponent<UILabel>().text = "最大Lvです";
 			CustomGameObject.FindChild(Info, "NeedExp/value").GetComponent<UILabel>().text = string.Empty;
 			GameView.UpdateSlider(CustomGameObject.FindChild(Info, "ExpBase"), 0, 1);
@@ -158,14 +158,14 @@ public class UnitFusionInfoAction : CommonAction {
 		#region HP
 		UpdateSt(CustomGameObject.FindChild(Info, "LvSt"), selectUserUnit.lv, afterLv);
 		// Before uses power-up 0 and the unit's own bonuses; after uses the level reached, the
-		// power-ups added by same-unit materials, and only the materials' bonus sum.
-		UpdateSt(CustomGameObject.FindChild(Status, "HpSt"), selectUserUnit.GetLvHp(selectUserUnit.lv, 0) + selectUserUnit.addHp, selectUserUnit.GetLvHp(afterLv, addPowerUp) + addHp);
-		UpdateSt(CustomGameObject.FindChild(Status, "MpSt"), selectUserUnit.GetLvMp(selectUserUnit.lv, 0) + selectUserUnit.addMp, selectUserUnit.GetLvMp(afterLv, addPowerUp) + addMp);
-		UpdateSt(CustomGameObject.FindChild(Status, "AtkSt"), selectUserUnit.GetLvAtk(selectUserUnit.lv, 0) + selectUserUnit.addAtk, selectUserUnit.GetLvAtk(afterLv, addPowerUp) + addAtk);
-		UpdateSt(CustomGameObject.FindChild(Status, "DefSt"), selectUserUnit.GetLvDef(selectUserUnit.lv, 0) + selectUserUnit.addDef, selectUserUnit.GetLvDef(afterLv, addPowerUp) + addDef);
-		UpdateSt(CustomGameObject.FindChild(Status, "MatSt"), selectUserUnit.GetLvMat(selectUserUnit.lv, 0) + selectUserUnit.addMat, selectUserUnit.GetLvMat(afterLv, addPowerUp) + addMat);
-		UpdateSt(CustomGameObject.FindChild(Status, "MdfSt"), selectUserUnit.GetLvMdf(selectUserUnit.lv, 0) + selectUserUnit.addMdf, selectUserUnit.GetLvMdf(afterLv, addPowerUp) + addMdf);
-		UpdateSt(CustomGameObject.FindChild(Status, "SpdSt"), selectUserUnit.GetLvSpd(selectUserUnit.lv, 0) + selectUserUnit.addSpd, selectUserUnit.GetLvSpd(afterLv, addPowerUp) + addSpd);
+		// power-ups added by same-unit materials, and the unit's own bonuses plus the materials' bonus sum.
+		UpdateSt(CustomGameObject.FindChild(Status, "HpSt"), selectUserUnit.GetLvHp(selectUserUnit.lv, 0) + selectUserUnit.addHp, selectUserUnit.GetLvHp(afterLv, addPowerUp) + selectUserUnit.addHp + addHp);
+		UpdateSt(CustomGameObject.FindChild(Status, "MpSt"), selectUserUnit.GetLvMp(selectUserUnit.lv, 0) + selectUserUnit.addMp, selectUserUnit.GetLvMp(afterLv, addPowerUp) + selectUserUnit.addMp + addMp);
+		UpdateSt(CustomGameObject.FindChild(Status, "AtkSt"), selectUserUnit.GetLvAtk(selectUserUnit.lv, 0) + selectUserUnit.addAtk, selectUserUnit.GetLvAtk(afterLv, addPowerUp) + selectUserUnit.addAtk + addAtk);
+		UpdateSt(CustomGameObject.FindChild(Status, "DefSt"), selectUserUnit.GetLvDef(selectUserUnit.lv, 0) + selectUserUnit.addDef, selectUserUnit.GetLvDef(afterLv, addPowerUp) + selectUserUnit.addDef + addDef);
+		UpdateSt(CustomGameObject.FindChild(Status, "MatSt"), selectUserUnit.GetLvMat(selectUserUnit.lv, 0) + selectUserUnit.addMat, selectUserUnit.GetLvMat(afterLv, addPowerUp) + selectUserUnit.addMat + addMat);
+		UpdateSt(CustomGameObject.FindChild(Status, "MdfSt"), selectUserUnit.GetLvMdf(selectUserUnit.lv, 0) + selectUserUnit.addMdf, selectUserUnit.GetLvMdf(afterLv, addPowerUp) + selectUserUnit.addMdf + addMdf);
+		UpdateSt(CustomGameObject.FindChild(Status, "SpdSt"), selectUserUnit.GetLvSpd(selectUserUnit.lv, 0) + selectUserUnit.addSpd, selectUserUnit.GetLvSpd(afterLv, addPowerUp) + selectUserUnit.addSpd + addSpd);
 		#endregion
 		#region plus
 		UpdatePlus(CustomGameObject.FindChild(Status, "HpSt"), selectUserUnit.addHp, addHp);
