@@ -424,8 +424,8 @@ public class UserModel : CommonModel
     public int arenaMedal { get { return (userArenaBattleRank == null) ? 0 : userArenaBattleRank.GetInt("now_medal"); } }
     public int arenaTicket { get { return UserItemModel.GetItemsCount(5500); } }
     /// <summary>
-    /// Battle points reset to 5 at 05:00 each day. If the last battle came before today's 05:00 and
-    /// the time is now past it, the full 5 is reported even though the stored now_bp is lower.
+    /// Battle points reset to 5 at 05:00 each day. If the last battle came before the most recent
+    /// 05:00, the full 5 is reported even though the stored now_bp is lower.
     /// </summary>
     public int arenaNowBp
     {
@@ -437,6 +437,10 @@ public class UserModel : CommonModel
             // The date text comes from the current culture's short date format, so
             // XDate.GetUnixTime has to parse that format.
             int boundarDate = XDate.GetUnixTime(XDate.NowDate.ToShortDateString() + " 05:00:00");
+            if (unixTime < boundarDate)
+            {
+                boundarDate -= 24 * 60 * 60;
+            }
             if (lastDate < boundarDate && unixTime > boundarDate)
             {
                 return 5;

@@ -10,12 +10,12 @@ public class ArenaTests : System.IDisposable
     const string Now = "2026/12/01 10:00:00";
 
     // An arena user of rank 1 (100 points to rank up) with the given points and battle points,
-    // whose last battle was after today's reset of the battle points.
-    static void Arena(int points, int bp)
+    // whose last battle was after today's reset of the battle points unless told otherwise.
+    static void Arena(int points, int bp, string now = Now, string lastBattle = "2026/12/01 09:00:00")
     {
-        GameValue.SetDataForMaster(new JsonObject("{\"now_date\":\"" + Now + "\",\"master_arena_battle_rank\":[{\"rank\":1,\"need_point\":100}]}"));
+        GameValue.SetDataForMaster(new JsonObject("{\"now_date\":\"" + now + "\",\"master_arena_battle_rank\":[{\"rank\":1,\"need_point\":100}]}"));
         GameValue.SetDataForUser(new JsonObject("{\"user_status\":{\"tutorial\":0,\"level\":1,\"first_arena\":1},\"user_party\":[{\"number\":1}],"
-            + "\"user_arena_action\":{\"type\":0},\"user_arena_battle_rank\":{\"rank\":1,\"now_point\":" + points + ",\"now_bp\":" + bp + ",\"now_medal\":3,\"battle_lastdate\":\"2026/12/01 09:00:00\"}}"));
+            + "\"user_arena_action\":{\"type\":0},\"user_arena_battle_rank\":{\"rank\":1,\"now_point\":" + points + ",\"now_bp\":" + bp + ",\"now_medal\":3,\"battle_lastdate\":\"" + lastBattle + "\"}}"));
         GameValue.selectParty = 1;
         GameValue.selectRival = new JsonObject("{\"id\":31,\"type\":2,\"user_id\":77,\"user_name\":\"Rival\",\"lv\":9,\"user_arena_unit_list\":[]}");
     }
@@ -106,6 +106,20 @@ public class ArenaTests : System.IDisposable
 
             Assert.Empty(game.Scenes);
             Assert.Contains("WarningAction.Create", game.Log);
+        }
+    }
+
+    [Fact]
+    public void BattlePointsSpentBeforeYesterdaysResetAreFullAgainBeforeTodays()
+    {
+        using (var game = new GameHarness())
+        {
+            Arena(0, 0, "2026/12/01 03:00:00", "2026/11/30 04:00:00");
+            game.Reply("battle/arena_execute", "{\"status\":true,\"user_arena_action\":{\"type\":1,\"party_number\":1}}");
+
+            game.Run(GameHarness.C<ArenaController>().RankBattle());
+
+            Assert.Equal(new[] { "battle/arena_execute" }, game.Scenes);
         }
     }
 
