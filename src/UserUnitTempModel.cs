@@ -40,8 +40,8 @@ public class UserUnitTempModel : CommonUnitModel
     }
 
     /// <summary>
-    /// The key is read exactly as spelled, "add_sklls". An empty string gives one empty token, and
-    /// int.Parse throws on it.
+    /// The key is read exactly as spelled, "add_sklls". Empty tokens are dropped, so an empty string
+    /// gives an empty list.
     /// </summary>
     public override List<MasterSkillModel> addSkills
     {
@@ -49,7 +49,7 @@ public class UserUnitTempModel : CommonUnitModel
         {
             List<MasterSkillModel> result = new List<MasterSkillModel>();
 
-            string[] skills = jsonObject.GetString("add_sklls").Split(',');
+            string[] skills = jsonObject.GetString("add_sklls").Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
             foreach (string skillstr in skills)
             {
                 // int.Parse runs inside the predicate, so a token that is not a number throws as
