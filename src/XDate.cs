@@ -105,10 +105,10 @@ public class XDate
             int month = NowDate.Month;
             int day = NowDate.Day;
 
-            // The string is built as month/day/year and read back with the current culture, so
-            // cultures that parse day first can get a different date.
+            // The string is built as month/day/year and read back with the invariant culture, which
+            // reads month first.
             string date = month.ToString("D2") + "/" + day.ToString("D2") + "/" + year.ToString("D4") + " 00:00:00";
-            return DateTime.Parse(date);
+            return DateTime.Parse(date, System.Globalization.CultureInfo.InvariantCulture);
         }
     }
 }
