@@ -238,7 +238,7 @@ public class BattleResultAction : CommonWindowAction
 				Info.SetActive(true);
 				GameBattle.Unit unit = units[i];
 				UserUnitModel userUnit = UserUnitModel.Find((x) => x.id == unit.masterId);
-				MasterLevelJobModel masterLevel = MasterLevelJobModel.Find((x) => x.level == userUnit.nowUserJob.level + 1 && x.rare == userUnit.rare);
+				MasterLevelJobModel masterLevel = MasterLevelJobModel.Find((x) => x.level == userUnit.nowUserJob.level + 1 && x.rare == userUnit.mainJob.rare);
 				CustomGameObject.FindChild(Info, "Frame").GetComponent<UnitFrameAction>().SettingId(unit.masterId);
 				CustomGameObject.FindChild(Info, "Frame").GetComponent<UnitFrameAction>().SettingForUser();
 				CustomGameObject.FindChild(Info, "UnitLv").GetComponent<UILabel>().text = "熟練度." + ((userUnit.nowUserJob.level > unit.jobBeforeLv) ? "[b]" + userUnit.nowUserJob.level + "[/b]" : string.Empty + userUnit.nowUserJob.level + string.Empty);
@@ -387,7 +387,7 @@ public class BattleResultAction : CommonWindowAction
 					Info.SetActive(true);
 					GameBattle.Unit unit = units[i];
 					UserUnitModel userUnit = UserUnitModel.Find((x) => x.id == unit.masterId);
-					MasterLevelJobModel masterLevel = MasterLevelJobModel.Find((x) => x.level == (unit.jobPlayLv + 1) && x.rare == userUnit.rare);
+					MasterLevelJobModel masterLevel = MasterLevelJobModel.Find((x) => x.level == (unit.jobPlayLv + 1) && x.rare == userUnit.mainJob.rare);
 					// Accrual stops at the current job's maxLv.
 					if (masterLevel != null && userUnit.nowUserJob.maxLv > unit.jobPlayLv)
 					{
@@ -398,7 +398,7 @@ public class BattleResultAction : CommonWindowAction
 						unit.jobPlayLv = unit.jobPlayLv + 1;
 						unit.jobPlayExp = unit.jobPlayExp - masterLevel.needExp;
 						StartCoroutine("PlayEffectLevelUp", CustomGameObject.FindChild(Info, "LevelUp").GetComponent<TweenScale>());
-						masterLevel = MasterLevelJobModel.Find((x) => x.level == (unit.jobPlayLv + 1) && x.rare == userUnit.rare);
+						masterLevel = MasterLevelJobModel.Find((x) => x.level == (unit.jobPlayLv + 1) && x.rare == userUnit.mainJob.rare);
 					}
 					CustomGameObject.FindChild(Info, "Frame").GetComponent<UnitFrameAction>().SettingId(unit.masterId);
 					CustomGameObject.FindChild(Info, "Frame").GetComponent<UnitFrameAction>().SettingForUser();
