@@ -2,8 +2,7 @@ using UnityEngine;
 
 public class ClickManager : MonoBehaviour
 {
-    int pressTimestamp;
-    float pressTime;
+    float pressTimestamp;
     Vector2 pressPos = new Vector2(0, 0);
     int state = -1;
 
@@ -39,8 +38,7 @@ public class ClickManager : MonoBehaviour
         if (!input) return;
         state = (int)State.PRESS;
         pressPos = nowPosition;
-        pressTimestamp = XDate.GetUnixTime(System.DateTime.Now);
-        pressTime = Time.realtimeSinceStartup;
+        pressTimestamp = Time.realtimeSinceStartup;
     }
 
     void leaveAction()
@@ -56,7 +54,7 @@ public class ClickManager : MonoBehaviour
         float distance = Mathf.Abs(pressPos.x - nowPosition.x); // 移動距離
         float rate = distance / Screen.width; // 画面辺の何%移動したか
         bool isFlickRange = rate >= 0.2f; // フリック判定
-        bool isFlickTime = Time.realtimeSinceStartup - pressTime < 1f; // タップからリリースまでの時間が1秒未満
+        bool isFlickTime = Time.realtimeSinceStartup - pressTimestamp < 1f; // タップからリリースまでの時間が1秒未満
         if (isFlickRange && isFlickTime)
         {
             float x = pressPos.x - nowPosition.x; // タップからリリースまでの移動距離

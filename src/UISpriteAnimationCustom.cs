@@ -57,7 +57,7 @@ public class UISpriteAnimationCustom : UISpriteAnimation {
 
             // Numbers are zero-padded to three digits, e.g. prefix+"7" becomes prefix+"007", so
             // frames sort in numeric order.
-            atlas.spriteList[i].name = np + (int.Parse(str)).ToString("D3");
+            atlas.spriteList[i].name = np + num.ToString("D3");
         }
         RebuildSpriteList();
     }
