@@ -254,24 +254,7 @@ public class BattleRuleTests
     }
 
     [Fact]
-    public void AnEnemyCoveringAnotherTakesTheHitForIt()
-    {
-        using (new GameHarness())
-        {
-            Battle.Begin("1_1");
-            GameBattle.Unit first = Battle.Enemy(1), second = Battle.Enemy(2);
-            second.SetCommandForAuto(2, first.id, 6);
-            GameBattle.ExecuteBattleAction(second);
-
-            Battle.Act(Battle.Hero, 1, first);
-
-            Assert.True(first.isAlive);
-            Assert.True(second.isDead);
-        }
-    }
-
-    [Fact]
-    public void ACoveredEnemyHealingItselfIsHealedItself()
+    public void AnEnemyCoveringAnotherTakesTheHitForItButNotItsOwnHeal()
     {
         using (new GameHarness())
         {
@@ -283,8 +266,12 @@ public class BattleRuleTests
 
             first.SetCommandForAuto(2, first.id, 2);
             GameBattle.ExecuteBattleAction(first);
-
             Assert.Equal(first.hp, first.nowHp);
+
+            Battle.Act(Battle.Hero, 1, first);
+
+            Assert.True(first.isAlive);
+            Assert.True(second.isDead);
         }
     }
 
