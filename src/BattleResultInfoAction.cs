@@ -852,8 +852,7 @@ public class BattleResultInfoAction : CommonAction {
 
                 MasterItemModel masterItem = dropDistinctItems[i];
 
-                // The category is zero-padded to two digits, so category 3 uses "item_icon_03".
-                CustomGameObject.FindChild(Item, "Icon").GetComponent<UISprite>().spriteName = "item_icon_" + masterItem.category.ToString("D2");
+                CustomGameObject.FindChild(Item, "Icon").GetComponent<UISprite>().spriteName = masterItem.spriteName;
                 // The count is how many times this item appears in the raw drop list, e.g.
                 // "name×2".
                 CustomGameObject.FindChild(Item, "Name").GetComponent<UILabel>().text = masterItem.name + "×" + dropItems.FindAll(x => x == masterItem).Count;
@@ -876,7 +875,7 @@ public class BattleResultInfoAction : CommonAction {
         GameObject Treasure = CustomGameObject.FindChild(ItemGetResult, "Treasure");
 
         MasterItemModel treasureItem = treasure.GetInt("type") == 1 ? MasterItemModel.Find(x => x.id == treasure.GetInt("id")) : null;
-        CustomGameObject.FindChild(Treasure, "Icon").GetComponent<UISprite>().spriteName = treasureItem == null ? string.Empty : "item_icon_" + treasureItem.category.ToString("D2");
+        CustomGameObject.FindChild(Treasure, "Icon").GetComponent<UISprite>().spriteName = treasureItem == null ? string.Empty : treasureItem.spriteName;
         CustomGameObject.FindChild(Treasure, "Name").GetComponent<UILabel>().text = treasureItem == null ? treasure.GetInt("value") + "G" : treasureItem.name;
 
         yield return null;
@@ -908,7 +907,7 @@ public class BattleResultInfoAction : CommonAction {
             if(dropDistinctItems.Count > i){
 
                 MasterItemModel masterItem = dropDistinctItems[i];
-                CustomGameObject.FindChild(Item, "Icon").GetComponent<UISprite>().spriteName = "item_icon_" + masterItem.category.ToString("D2");
+                CustomGameObject.FindChild(Item, "Icon").GetComponent<UISprite>().spriteName = masterItem.spriteName;
                 CustomGameObject.FindChild(Item, "Name").GetComponent<UILabel>().text = masterItem.name + "×" + dropItems.FindAll(x => x == masterItem).Count;
 
                 Item.GetComponent<TweenScale>().ResetToBeginning();
@@ -922,7 +921,7 @@ public class BattleResultInfoAction : CommonAction {
         GameObject Treasure = CustomGameObject.FindChild(ItemGetResult, "Treasure");
 
         MasterItemModel treasureItem = treasure.GetInt("type") == 1 ? MasterItemModel.Find(x => x.id == treasure.GetInt("id")) : null;
-        CustomGameObject.FindChild(Treasure, "Icon").GetComponent<UISprite>().spriteName = treasureItem == null ? string.Empty : "item_icon_" + treasureItem.category.ToString("D2");
+        CustomGameObject.FindChild(Treasure, "Icon").GetComponent<UISprite>().spriteName = treasureItem == null ? string.Empty : treasureItem.spriteName;
         CustomGameObject.FindChild(Treasure, "Name").GetComponent<UILabel>().text = treasureItem == null ? treasure.GetInt("value") + "G" : treasureItem.name;
 
         Treasure.GetComponent<TweenScale>().ResetToBeginning();

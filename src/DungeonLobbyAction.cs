@@ -487,8 +487,7 @@ public class DungeonLobbyAction : CommonAction
 
     private void UpdateItemList()
     {
-        // Counts the lobby's Objects children, not the item list's, to find rows to hide.
-        var cnt = Objects.transform.childCount;
+        var cnt = CustomGameObject.FindChild(ItemScrollPanel, "Objects").transform.childCount;
         var itemList = GameBattle.GetBattleItems();
 
         // The "None" label shows only when no battle items are carried.
@@ -733,11 +732,9 @@ public class DungeonLobbyAction : CommonAction
                         Debug.Log(false);
                     }
 
-                    // The count is read from the battle effect, but the effects applied come from
-                    // the field effect list.
                     if (item.masterItem.battleEffect.addEffect.Count > 0)
                     {
-                        foreach (var masterEffectStatus in item.masterItem.fieldEffect.addEffect)
+                        foreach (var masterEffectStatus in item.masterItem.battleEffect.addEffect)
                         {
                             GameBattleEffect.ExcuteEffect(unit, unit, masterEffectStatus, damage, 1f);
                         }

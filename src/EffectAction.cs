@@ -211,7 +211,7 @@ public class EffectAction : CommonAction
                 if (referenceEvent == null) break;
                 // No guard against cycles: a reference chain that leads back to itself recurses
                 // until the stack overflows.
-                SetForest(events, referenceEvent, objectIndex, ev);
+                SetForest(events, referenceEvent, objectIndex, nextEv);
             }
         }
     }

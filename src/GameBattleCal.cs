@@ -19,10 +19,10 @@ public class GameBattleCal {
      return Mathf.FloorToInt(value * RandDamage());
    }
    /// <summary>
-   /// maxHp is not used; the heal depends only on value with a 0.8 to 1.2 spread.
+   /// value percent of maxHp, with a 0.8 to 1.2 spread.
    /// </summary>
    public static int DamageForAutoHealRate(int maxHp, int value) {
-     return Mathf.FloorToInt(value * Random.Range(0.8f, 1.2f));
+     return Mathf.FloorToInt(maxHp * value / 100f * Random.Range(0.8f, 1.2f));
    }
    public static bool RandEffectHit(MasterEffectModel masterEffect) {
      return RandHit(masterEffect.hit);

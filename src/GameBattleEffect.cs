@@ -292,7 +292,7 @@ public class GameBattleEffect {
       GameBattle.ActionForHealMp(unit, heal);
     }
     if (unit.GetPassiveValue(GameValue.effectPassiveAutoHpVal) > 0) {
-      int heal = GameBattleCal.DamageForAutoHealRate(unit.hp, unit.GetPassiveValue(GameValue.effectPassiveAutoHpVal));
+      int heal = GameBattleCal.DamageForAutoHeal(unit.GetPassiveValue(GameValue.effectPassiveAutoHpVal));
       if (unit.CheckEffect(3, GameValue.effectUndead)) {
         unit.ExecuteDamageHp(heal);
         GameBattle.ActionForDamage(unit, heal);
@@ -302,7 +302,7 @@ public class GameBattleEffect {
       }
     }
     if (unit.GetPassiveValue(GameValue.effectPassiveAutoMpVal) > 0) {
-      int heal = GameBattleCal.DamageForAutoHealRate(unit.mp, unit.GetPassiveValue(GameValue.effectPassiveAutoMpVal));
+      int heal = GameBattleCal.DamageForAutoHeal(unit.GetPassiveValue(GameValue.effectPassiveAutoMpVal));
       unit.ExecuteDamageMp(-1 * heal);
       GameBattle.ActionForHealMp(unit, heal);
     }

@@ -256,9 +256,10 @@ public class MasterEnemyModel : CommonUnitModel
 			var ret = new List<MasterSkillModel>();
 			foreach( var routine in masterEnemyRoutinies )
 			{
-				// Skills from all routines are concatenated, so a skill used by two routines
-				// appears twice.
-				ret.AddRange( routine.skills );
+				foreach( var skill in routine.skills )
+				{
+					if( !ret.Contains( skill ) ) ret.Add( skill ); // 重複登録防止
+				}
 			}
 			return ret;
 		}

@@ -584,7 +584,7 @@ public class QuestResultAction : CommonAction
 			this.addUnitExp = totalExp;
 			UpdateGetExp();
 
-			if (!isPlaySeForUnitExp)
+			if (isPlaySeForUnitExp)
 			{
 				if (count % 3 == 0)
 					GameCore.instance.PlaySE(81);

@@ -13,10 +13,13 @@ file static class Battle
         "'master_job_chara':[{'id':1}],'master_job_image':[{'id':1,'master_job_id':1,'i_d':1},{'id':2,'master_job_id':2,'i_d':2}]," +
         "'master_job_skill':[{'id':1,'master_job_id':1,'lv':1,'master_skill_id':2},{'id':2,'master_job_id':1,'lv':1,'master_skill_id':3},{'id':3,'master_job_id':1,'lv':1,'master_skill_id':4},{'id':4,'master_job_id':1,'lv':1,'master_skill_id':5}]," +
         "'master_skill':[{'id':2,'name':'Heal','value':20,'value2':10,'element':1,'consume':5,'battle_effect_id':2},{'id':3,'name':'Venom','value':50,'element':1,'battle_effect_id':3}," +
-        "{'id':4,'name':'Wave','value':50,'element':1,'battle_effect_id':4},{'id':5,'name':'Dud','value':50,'element':1,'battle_effect_id':5},{'id':6,'name':'Cover','element':1,'battle_effect_id':6}]," +
+        "{'id':4,'name':'Wave','value':50,'element':1,'battle_effect_id':4},{'id':5,'name':'Dud','value':50,'element':1,'battle_effect_id':5},{'id':6,'name':'Cover','element':1,'battle_effect_id':6},{'id':7,'name':'Regen','element':1,'battle_effect_id':7}]," +
         "'master_effect':[{'id':2,'detail':'{0}','type':8,'mode':2,'target':5,'hit':100,'count':1},{'id':3,'detail':'{0}','type':1,'mode':1,'target':1,'hit':100,'count':1}," +
-        "{'id':4,'detail':'{0}','type':1,'mode':2,'target':3,'hit':100,'count':1},{'id':5,'detail':'{0}','type':1,'mode':1,'target':1,'hit':0,'count':1,'animation_id':5},{'id':6,'detail':'{0}','type':10,'mode':1,'target':2,'hit':100,'count':1}]," +
-        "'master_effect_status':[{'id':1,'master_effect_id':3,'type':3,'effect':10,'turn':2,'value':10,'hit':100},{'id':2,'master_effect_id':6,'type':8,'effect':13,'turn':3,'value':100,'hit':100}]," +
+        "{'id':4,'detail':'{0}','type':1,'mode':2,'target':3,'hit':100,'count':1},{'id':5,'detail':'{0}','type':1,'mode':1,'target':1,'hit':0,'count':1,'animation_id':5},{'id':6,'detail':'{0}','type':10,'mode':1,'target':2,'hit':100,'count':1}," +
+        "{'id':7,'detail':'{0}','type':10,'mode':1,'target':1,'hit':100,'count':1},{'id':8,'detail':'{0}','type':9,'mode':1,'target':5,'hit':100,'count':1}]," +
+        "'master_effect_status':[{'id':1,'master_effect_id':3,'type':3,'effect':10,'turn':2,'value':10,'hit':100},{'id':2,'master_effect_id':6,'type':8,'effect':13,'turn':3,'value':100,'hit':100}," +
+        "{'id':3,'master_effect_id':7,'type':3,'effect':19,'turn':3,'value':10,'hit':100},{'id':4,'master_effect_id':8,'type':6,'effect':20,'value':50,'hit':100}]," +
+        "'master_item':[{'id':8,'name':'Phoenix','type':1,'category':1,'value2':50,'battle_effect_id':8}]," +
         "'master_animation':[{'id':5,'mode':1}]," +
         // At level 1 a unit has 15% of these: the Hero 150 HP, 15 MP, 150 atk, 15 def, 30 spd.
         "'master_unit':[{'id':1,'name':'Hero','master_job_id':1,'hp':1000,'mp':100,'atk':1000,'def':100,'spd':200,'mat':100,'mdf':100},{'id':2,'name':'Slime','master_job_id':2,'hp':200,'atk':200,'spd':100}," +
@@ -43,12 +46,12 @@ file static class Battle
 
     // The master data, the user's unit in party 1 and a dungeon run begun as DungeonController.Lobby
     // begins it.
-    public static void Enter()
+    public static void Enter(string items = "")
     {
         GameValue.SetDataForMaster(J(Master));
         GameValue.SetDataForUser(J("{'user_status':{'tutorial':0},'user_job':[{'id':11,'master_job_id':1,'level':1}]," +
             "'user_unit':[{'id':21,'name':'Hero','master_unit_id':1,'lv':1,'now_user_job_id':11,'base_user_job_id':11}]," +
-            "'user_party':[{'number':1,'member_1':21}],'user_item':[],'user_unit_skill':[]," + Dungeon() + "}"));
+            "'user_party':[{'number':1,'member_1':21}],'user_item':[" + items + "],'user_unit_skill':[]," + Dungeon() + "}"));
         UserModel.myUser.gameKey = "key-9";
         GameValue.selectParty = 1;
         GameBattle.Refresh();
@@ -272,6 +275,55 @@ public class BattleRuleTests
 
             Assert.True(first.isAlive);
             Assert.True(second.isDead);
+        }
+    }
+
+    [Fact]
+    public void RegenerationHealsAShareOfMaxHpAfterEachAction()
+    {
+        using (new GameHarness())
+        {
+            Battle.Begin("3");
+            GameBattle.Unit golem = Battle.Enemy(1);
+            golem.ExecuteDamageHp(1000);
+            Battle.Act(Battle.Hero, 2, golem, 7);
+
+            golem.ResetCommand();
+            golem.ExecuteAI();
+            GameBattle.ExecuteBattleAction(golem);
+
+            // 10% of 1500 HP, times 0.8 to 1.2.
+            Assert.InRange(golem.nowHp - 500, 120, 180);
+        }
+    }
+
+    [Fact]
+    public void ARevivalUsedInTheDungeonLobbyRaisesTheMemberAndIsSpent()
+    {
+        using (var game = new GameHarness())
+        {
+            Battle.Enter("{'id':31,'master_item_id':8,'count':1}");
+            Battle.Hero.ExecuteDamageHp(Battle.Hero.hp);
+            GameItemModel phoenix = GameBattle.GetBattleItems().Single();
+
+            // DungeonLobbyAction.ActionUseItem1 as the confirm panel's first member calls it.
+            game.Run(new GameObject("Lobby").AddComponent<DungeonLobbyAction>().ExecuteUseItem(1, phoenix));
+
+            Assert.True(Battle.Hero.isAlive);
+            Assert.Equal(new[] { 31 }, GameBattle.GetUseItems());
+            Assert.Equal(0, phoenix.count);
+        }
+    }
+
+    [Fact]
+    public void ABossListsASkillOfSeveralRoutinesOnce()
+    {
+        using (new GameHarness())
+        {
+            Battle.Enter();
+            GameValue.SetDataForMaster(Battle.J("{'now_date':'2026/12/01 10:00:00','master_enemy_routine':[{'id':1,'master_enemy_id':1,'action':'2*3','type':1},{'id':2,'master_enemy_id':1,'action':'3|-1','type':1}]}"));
+
+            Assert.Equal(new[] { "Heal", "Venom" }, MasterEnemyModel.Find(x => x.id == 1).useSkills.Select(x => x.name));
         }
     }
 
