@@ -168,7 +168,7 @@ public class BookListAction : UnitCommonAction
 
             GameObject obj = UpdateData(gameSort, i);
 
-            if (obj != null)
+            if (obj != null && obj.activeSelf)
             {
                 lastObject = obj;
             }

@@ -117,10 +117,7 @@ public class CommonUnitModel : CommonModel, InterfaceModel
 
             foreach (MasterSkillModel skill in validDupSkills)
             {
-                // Active skills that repeat are dropped after their first occurrence, but passive
-                // skills are always added again. Keeping the repeats means each copy of a passive
-                // adds to the stat totals.
-                if (!resultList.Contains(skill) || skill.isPassive)
+                if (!resultList.Contains(skill))
                 {
                     resultList.Add(skill);
                 }
@@ -1705,8 +1702,8 @@ public class CommonUnitModel : CommonModel, InterfaceModel
     {
         get
         {
-          // The full art is taken from the base job, while the frame atlas below is taken from the
-          // current job. Either returns null when no atlas object is found.
+          // The full art and the frame atlas below are taken from the base job. Either returns null
+          // when no atlas object is found.
           var _atlas = this.baseMasterJob.GetAtlasForFull(this.element);
           return _atlas != null ? _atlas.GetComponent<UIAtlas>() : null;
         }
@@ -1719,7 +1716,7 @@ public class CommonUnitModel : CommonModel, InterfaceModel
     {
         get
         {
-            var _atlas = this.nowMasterJob.GetAtlasForFrame(this.element);
+            var _atlas = this.baseMasterJob.GetAtlasForFrame(this.element);
             return _atlas != null ? _atlas.GetComponent<UIAtlas>() : null;
         }
     }

@@ -95,15 +95,14 @@ public class FriendButtonAction : CommonObjectAction {
 		CustomGameObject.FindChild (this.gameObject, "St2").GetComponent <UILabel> ().text = "HP:" + this.gameUnit.fixedHp;
 		CustomGameObject.FindChild (this.gameObject, "St3").GetComponent <UILabel> ().text = "MP:" + this.gameUnit.fixedMp;
 
-		// Star and AddTotal are only switched on here, never off, so a reused row can keep them
-		// from an earlier unit with a nonzero count.
+		// Star and AddTotal are switched by this unit's own counts, as rows are reused.
+		CustomGameObject.FindChild (this.gameObject, "Star").SetActive (this.gameUnit.powerUpCount > 0);
 		if (this.gameUnit.powerUpCount > 0) {
-			CustomGameObject.FindChild (this.gameObject, "Star").SetActive (true);
 			CustomGameObject.FindChild (this.gameObject, "Star/UpCount").GetComponent <UILabel> ().text = this.gameUnit.powerUpCount.ToString ();
 		}
 
+		CustomGameObject.FindChild (this.gameObject, "AddTotal").SetActive (this.gameUnit.totalAdd > 0);
 		if (this.gameUnit.totalAdd > 0) {
-			CustomGameObject.FindChild (this.gameObject, "AddTotal").SetActive (true);
 			CustomGameObject.FindChild (this.gameObject, "AddTotal").GetComponent <UILabel> ().text = "+" + this.gameUnit.totalAdd.ToString ();
 		}
 

@@ -370,8 +370,6 @@ public class GameWord {
                 tailStr += (es.hit == 100) ? "無効" : "耐性";
             }
 
-            // Effect 154 falls in both this range and the next one, so it gets both a percentage
-            // and 増加 or 減少.
             if (es.effect >= 136 && es.effect <= 154) {
                 if (es.value >= 0)
                 {
@@ -387,7 +385,7 @@ public class GameWord {
             }
 
             // These effects show only the direction of change, with no number.
-            if (es.effect >= 154 && es.effect <= 167) {
+            if (es.effect >= 155 && es.effect <= 167) {
                 if (es.value >= 0)
                 {
                     tailStr += "増加";

@@ -111,6 +111,8 @@ public class ItemConfirmConfirmAction : CommonWindowAction {
 		CustomGameObject.FindChild(Window,"ItemInfo/Icon2").SetActive(false);
 		CustomGameObject.FindChild(Window,"ItemInfo/Arrow").SetActive(false);
 
+		// Town type 4 reads as compose and any other type as upgrade.
+		CustomGameObject.FindChild(Window,"Title").GetComponent<UILabel>().text = goods.masterTown.type == 4 ? "合成する" : "強化する";
 		// Missing gold is checked before missing materials, so only the gold message shows when
 		// both fall short. In either case OK is only greyed out; ActionOK repeats the checks.
 		if(UserModel.myUser.gameMoney < goods.needMoney){
@@ -122,9 +124,7 @@ public class ItemConfirmConfirmAction : CommonWindowAction {
 			CustomGameObject.FindChild(Window,"Detail").GetComponent<UILabel>().text = "素材が足りません！";
 			CustomGameObject.FindChild(Window,"Detail").GetComponent<UILabel>().color = Color.red;
 		}else{
-			// Town type 4 reads as compose and any other type as upgrade. The title and prompt are
-			// set only when both checks pass.
-			CustomGameObject.FindChild(Window,"Title").GetComponent<UILabel>().text = goods.masterTown.type == 4 ? "合成する" : "強化する";
+			// The prompt is set only when both checks pass.
 			CustomGameObject.FindChild(Window,"Detail").GetComponent<UILabel>().text = goods.masterTown.type == 4 ? "合成しますか？" : "強化しますか？";
 		}
 

@@ -64,6 +64,7 @@ public class SkillDetailAction : CommonObjectAction
         // A battleEffectId of 0 means the skill has no effect, so the target icon is hidden.
         if (skill.masterSkill.battleEffectId != 0)
         {
+            CustomGameObject.FindChild(gameObject, "Target").SetActive(true);
             CustomGameObject.FindChild(gameObject, "Target").GetComponent<UISprite>().spriteName = skill.masterSkill.battleEffect.targetSprite;
         }
         else

@@ -108,7 +108,7 @@ public class UnitController : CommonController
     /// </summary>
     public IEnumerator Favorite(UserUnitModel userUnit)
     {
-        // On both error paths input is not re-enabled here; NotUnitFavoriteAction takes over.
+        // On both error paths input is re-enabled after one frame so the warning can be dismissed.
         GameCore.instance.ActiveClick(false);
         // api
         GameApi api = new GameApi();
@@ -128,6 +128,8 @@ public class UnitController : CommonController
         {
             ThrowError(api.result);
             NotUnitFavoriteAction.Create(10000);
+            yield return null;
+            GameCore.instance.ActiveClick(true);
             yield break;
         }
         // レスポンスを解析
@@ -138,6 +140,8 @@ public class UnitController : CommonController
         {
             ThrowError(api.result);
             NotUnitFavoriteAction.Create(10000);
+            yield return null;
+            GameCore.instance.ActiveClick(true);
             yield break;
         }
 

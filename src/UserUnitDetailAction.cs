@@ -130,7 +130,11 @@ public class UserUnitDetailAction : UnitCommonAction {
 		UpdateParamsInfo();
 		UpdateUnitInfo();
 		UpdateJobInfo();
-		UpdateItemInfo();
+		if(selectButton == 3) {
+			UpdateSkillInfo();
+		} else {
+			UpdateItemInfo();
+		}
 		UpdateCrystal ();
 		UpdateUnitFavorite ();
 	}
@@ -226,9 +230,9 @@ public class UserUnitDetailAction : UnitCommonAction {
 				Info = SkillDetailAction.Generate(Objects,gameSkil,i);
 				Info.name = "SkillInfo" + i;
 				Info.AddComponent<UIDragScrollView>().scrollView = scrollView;
-				GameView.UpdateButtonAction(Info,ActionButtonSkill,gameSkil,1);
 				ScrollPanel.FindChild("EndPos").SetPositionY(Info.GetComponent<SkillDetailAction>().endPos);
 			}
+			GameView.UpdateButtonAction(Info,ActionButtonSkill,gameSkil,1);
 			Info.SetActive(true);
 			Info.GetComponent<SkillDetailAction>().Setting(gameSkil,i);
 			Info.GetComponent<SkillDetailAction>().UpdateUI();

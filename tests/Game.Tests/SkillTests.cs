@@ -93,6 +93,14 @@ public class SkillTests
     }
 
     [Fact]
+    public void ABreathResistanceReadsAsAPercentage()
+    {
+        var resistance = new MasterEffectStatusModel(new JsonObject("{\"type\":1,\"effect\":154,\"value\":10}").GetObject());
+
+        Assert.Equal("ブレス耐性 [00FF00]+10%[-]", GameWord.GetEffectStatusDetail(resistance));
+    }
+
+    [Fact]
     public void TheMaterialMustShareTheBasesElement()
     {
         using (var game = new GameHarness())

@@ -223,4 +223,16 @@ public class UnitFigureTests
         Assert.Equal(4, crystal.rare);
         Assert.Equal(new[] { "Slash", "Guard", "Dive" }, crystal.validSkills.Select(x => x.name));
     }
+
+    [Fact]
+    public void APassiveHeldTwiceIsListedOnceAndCountedTwice()
+    {
+        UnitTests.Data();
+        GameValue.SetDataForMaster(new JsonObject("{\"now_date\":\"2026/12/01 10:00:00\",\"master_skill\":[{\"id\":100,\"name\":\"Slash\",\"equip_effect_id\":5}],\"master_effect\":[{\"id\":5,\"mode\":3}]}"));
+        GameValue.SetDataForUser(new JsonObject("{\"user_unit_skill\":[{\"id\":1,\"user_unit_id\":51,\"master_skill_id\":100}]}"));
+        UserUnitModel unit = UserUnitModel.Find(x => x.id == 51);
+
+        Assert.Equal(new[] { "Slash" }, unit.validSkills.Select(x => x.name));
+        Assert.Equal(2, unit.passiveSkills.Count);
+    }
 }
