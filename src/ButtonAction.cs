@@ -96,6 +96,7 @@ public class ButtonAction : CommonObjectAction
 		if (flg)
 		{
 			is_push = true;
+			is_long = false;
 		}
 		else
 		{
@@ -158,6 +159,7 @@ public class ButtonAction : CommonObjectAction
 	{
 		if(is_long) {
 			is_long = false;
+			return;
 		}
 
 		if (SE > 0)
@@ -197,6 +199,5 @@ public class ButtonAction : CommonObjectAction
 		leaveCount = 0;
 		time = 0.0f;
 		is_push = false;
-		is_long = false;
 	}
 }

@@ -64,9 +64,6 @@ public class CommonUnitAction : CommonAction
 
 			var l = nowPageUnits;
 			var r = new List<GameSortModel>();
-		    // The key is written to 11 before the loop, so every unit takes the branch on element,
-		    // and lastSort is stored as 11.
-		    UserModel.myUser.sortForUnit = 11;
 			foreach(var unit in l)
 			{
 				var g = new GameSortModel();
@@ -179,19 +176,15 @@ public class CommonUnitAction : CommonAction
 		if(footL != null)
 		{
 			GameView.UpdateButtonAction(footL,PagingForList,-1);
-
+			footL.SetActive(GameValue.pageNowUserUnit > 1);
 		}
-		// Runs outside the null check above, so a window without a "Left" child throws here. The
-		// same holds for "Right" below.
-		footL.SetActive(GameValue.pageNowUserUnit > 1);
 
 		var footR = CustomGameObject.FindChild(Window,"Right");
 		if(footR != null)
 		{
 			GameView.UpdateButtonAction(footR,PagingForList,1);
-
+			footR.SetActive(GameValue.pageNowUserUnit < GameValue.pageMaxUserUnit);
 		}
-		footR.SetActive(GameValue.pageNowUserUnit < GameValue.pageMaxUserUnit);
 
 		var footRightL = CustomGameObject.FindChild(Window,"FootRight");
 		if(footRightL != null)

@@ -223,15 +223,15 @@ public class UserUnitDetailAction : UnitCommonAction {
 		for(int i = 0; i < skills.Count; i++) {
 			MasterSkillModel skill = skills [i];
 			// Rows are found by name and reused, so they are generated only the first time an
-			// index is needed. The end marker follows the last newly generated row.
+			// index is needed. The end marker follows the last row.
 			GameObject Info = Objects.FindChild ("SkillInfo" + i);
 			GameSkillModel gameSkil = new GameSkillModel (m, skill.id, false);
 			if(Info == null) {
 				Info = SkillDetailAction.Generate(Objects,gameSkil,i);
 				Info.name = "SkillInfo" + i;
 				Info.AddComponent<UIDragScrollView>().scrollView = scrollView;
-				ScrollPanel.FindChild("EndPos").SetPositionY(Info.GetComponent<SkillDetailAction>().endPos);
 			}
+			ScrollPanel.FindChild("EndPos").SetPositionY(Info.GetComponent<SkillDetailAction>().endPos);
 			GameView.UpdateButtonAction(Info,ActionButtonSkill,gameSkil,1);
 			Info.SetActive(true);
 			Info.GetComponent<SkillDetailAction>().Setting(gameSkil,i);
@@ -262,8 +262,8 @@ public class UserUnitDetailAction : UnitCommonAction {
 				Info = ItemDetailAction.Generate(Objects,item,i);
 				Info.name = "ItemInfo" + i;
 				Info.AddComponent<UIDragScrollView>().scrollView = scrollView;
-				ScrollPanel.FindChild("EndPos").SetPositionY(Info.GetComponent<ItemDetailAction>().endPos);
 			}
+			ScrollPanel.FindChild("EndPos").SetPositionY(Info.GetComponent<ItemDetailAction>().endPos);
 			// The action is rebound on every refresh, and each iteration captures its own item.
 			// The cast to UserUnitModel assumes the non-GameUnitModel case above.
 			GameView.UpdateButtonAction(Info, delegate() {

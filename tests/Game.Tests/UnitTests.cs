@@ -181,6 +181,60 @@ public class UnitTests
             Assert.Empty(game.Scenes);
         }
     }
+
+    [Fact]
+    public void TheUnitListSortsByTheChosenKeyAndPagesWithoutArrows()
+    {
+        using (var game = new GameHarness())
+        {
+            SetUp();
+            UserModel.myUser.sortForUnit = 1;
+            var list = new GameObject("List").AddComponent<UnitListAction>();
+
+            Assert.Equal(new[] { 51, 52 }, list.sortUnits.Select(x => x.id));
+            Assert.Equal(1, UserModel.myUser.sortForUnit);
+
+            // A window with its unit frames and no paging arrows, holding no units.
+            GameValue.SetDataForUser(new JsonObject("{\"user_unit\":[]}"));
+            var objects = new GameObject("Objects");
+            objects.transform.parent = new GameObject("Window").transform;
+            objects.transform.parent.parent = new GameObject("MainPanel").transform;
+            objects.transform.parent.parent.parent = list.transform;
+            for (int i = 1; i <= GameValue.pageUnitCount; i++)
+                new GameObject(i.ToString()).AddComponent<ButtonAction>().transform.parent = objects.transform;
+
+            list.UpdateList();
+
+            Assert.False(objects.FindChild("1").activeSelf);
+        }
+    }
+
+    [Fact]
+    public void AHeldButtonRunsItsLongActionInsteadOfItsClick()
+    {
+        using (var game = new GameHarness())
+        {
+            int clicks = 0, holds = 0;
+            var button = new GameObject("Button").AddComponent<ButtonAction>();
+            button.callback = () => clicks++;
+            button.callbackParamLong = param => holds++;
+            EngineLoop.Step();
+            // As NGUI's camera sends them: the press, its release, then the click.
+            Action<bool> press = down => typeof(ButtonAction).GetMethod("OnPress", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(button, new object[] { down });
+            Action click = () => EventDelegate.Execute(button.GetComponent<UIButton>().onClick);
+
+            press(true);
+            for (int i = 0; i < 40; i++) EngineLoop.Step();
+            press(false);
+            click();
+            Assert.Equal(new[] { 1, 0 }, new[] { holds, clicks });
+
+            press(true);
+            press(false);
+            click();
+            Assert.Equal(new[] { 1, 1 }, new[] { holds, clicks });
+        }
+    }
 }
 
 public class UnitFigureTests
